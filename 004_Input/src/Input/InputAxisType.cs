@@ -1,0 +1,10 @@
+public enum InputAxisType
+{
+    None,
+    LeftTrigger,
+    RightTrigger,
+    DPadLeft,
+    DPadRight,
+    DPadUp,
+    DPadDown,
+}

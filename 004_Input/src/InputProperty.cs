@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class InputProperty
+{
+    private string name;
+
+    private bool isAxisPressed;
+    public InputProperty(string name)
+    {
+        this.name = name;
+    }
+
+    private bool InputDown
+    {
+        get
+        {
+            if (name.Equals("DPad_Left") || name.Equals("DPad_Down"))
+            {
+                return Input.GetAxisRaw(name) < -0.19f ? true : false;
+            }
+            return Input.GetAxisRaw(name) > 0.19f ? true : false;
+        }
+    }
+
+    public bool GetInput()
+    {
+        return InputDown;
+    }
+
+    /// <summary>
+    /// Hi·ªán axis return true (ch·ªâ ho·∫°t ƒë·ªông khi ƒëang nh·∫•n gi·ªØ Axis thay v√¨ theo tr·∫°ng th√°i Press/Release)
+    /// </summary>
+    public bool GetInputDown()
+    {
+        
+        if (InputDown && !isAxisPressed)
+        {
+            isAxisPressed = true;
+
+            return true;
+        }
+        return false;
+        
+    }
+
+    /// <summary>
+    /// Hi·ªán axis return true (ch·ªâ ho·∫°t ƒë·ªông khi ph·∫£i th·∫£ Axis thay v√¨ theo tr·∫°ng th√°i Press/Release)
+    /// </summary>
+    public bool GetInputUp()
+    {
+        if (!InputDown && isAxisPressed)
+        {
+            isAxisPressed = false;
+            return true;
+        }
+        return false;
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using UnityAtoms;
+
+[CreateAssetMenu(menuName = "West Arctica/Events/Food")]
+public class FoodEvent : GameEvent<Food> { }

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+namespace UI
+{
+    [Serializable]
+    public struct HudNotification
+    {
+        public Sprite icon;
+        public string text;
+    }
+}

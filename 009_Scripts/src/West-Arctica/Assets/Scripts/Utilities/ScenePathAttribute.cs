@@ -1,0 +1,13 @@
+namespace Utilities
+{
+    using System;
+    using UnityEngine;
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class ScenePathAttribute : PropertyAttribute
+    {
+        public ScenePathAttribute()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityAtoms;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Diary", menuName = "West Arctica/Inventory/Diary")]
+public class Diary : ScriptableObjectList<DiaryEntry, DiaryEntryEvent>
+{
+}

@@ -1,0 +1,7 @@
+using UnityAtoms;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "West Arctica/Events/DiaryEntryEvent")]
+public class DiaryEntryEvent : GameEvent<DiaryEntry>
+{
+}

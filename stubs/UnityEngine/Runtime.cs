@@ -1,0 +1,214 @@
+// Stand-in for Unity's runtime services: Time, legacy Input and KeyCode, Event for OnGUI, Cursor,
+// Application, SystemInfo, Debug, Gizmos, Camera, Sprite, the yield instructions and the attributes.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float fixedDeltaTime = 0.02f;
+        public static float timeScale = 1f;
+        public static int frameCount { get; private set; }
+        public static float realtimeSinceStartup => unscaledTime;
+
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            deltaTime = dt * timeScale;
+            time += deltaTime;
+            frameCount++;
+        }
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
+            fixedDeltaTime = 0.02f;
+            timeScale = 1f;
+            frameCount = 0;
+        }
+    }
+
+    // The legacy input manager: the host presses and releases keys and sets named axes.
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        public static void Press(KeyCode key)
+        {
+            if (held.Add(key)) down.Add(key);
+        }
+
+        public static void Release(KeyCode key)
+        {
+            if (held.Remove(key)) up.Add(key);
+        }
+
+        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
+        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
+
+        internal static void EndFrame()
+        {
+            down.Clear();
+            up.Clear();
+        }
+
+        internal static void Reset()
+        {
+            held.Clear();
+            EndFrame();
+            axes.Clear();
+        }
+    }
+
+    public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+
+    public class Event
+    {
+        internal static readonly List<Event> queue = new List<Event>();
+        public static Event current { get; internal set; }
+        public EventType type;
+        public KeyCode keyCode;
+        public int button;
+        public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
+        public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp;
+
+        // The host queues a key or mouse event for the next frame's OnGUI.
+        public static void Queue(Event e) => queue.Add(e);
+    }
+
+    public enum CursorLockMode { None, Locked, Confined }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+        public static CursorLockMode lockState;
+    }
+
+    public static class Application
+    {
+        public static bool quitRequested;
+        public static bool isPlaying => true;
+        public static string persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "West Arctica");
+        public static void Quit() => quitRequested = true;
+    }
+
+    public static class SystemInfo
+    {
+        public static string operatingSystem = System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+    }
+
+    public static class Debug
+    {
+        public static readonly List<string> logs = new List<string>();
+
+        public static void Log(object message) => Write("", message);
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+
+        static void Write(string level, object message)
+        {
+            logs.Add(level + message);
+            Console.WriteLine(level + message);
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color = Color.white;
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get
+            {
+                foreach (var c in Object.FindObjectsOfType<Camera>())
+                    if (c.enabled && c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+    }
+
+    public class Sprite : Object { }
+
+    public class YieldInstruction { }
+
+    public abstract class CustomYieldInstruction
+    {
+        public abstract bool keepWaiting { get; }
+    }
+
+    public class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        internal float until;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        internal readonly float seconds;
+        internal float until;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
+        public override bool keepWaiting => Time.unscaledTime < until;
+    }
+
+    public class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => !predicate();
+    }
+
+    public class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => predicate();
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public abstract class PropertyAttribute : Attribute { }
+    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
+    public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
+    public class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
+    public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class RequireComponent : Attribute { public RequireComponent(Type type, Type type2 = null) { } }
+    [AttributeUsage(AttributeTargets.Class)]
+    public class CreateAssetMenuAttribute : Attribute
+    {
+        public string fileName, menuName;
+        public int order;
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+}

@@ -167,7 +167,7 @@ namespace UnityEngine
     public partial class Behaviour : Component
     {
         bool enabledSelf = true;
-        internal bool awoken, started, onEnableCalled;
+        internal bool awoken, started;
 
         public bool enabled
         {

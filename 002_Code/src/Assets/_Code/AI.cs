@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using UnityEngine.AI;
-using UnityEngine.Animations;
 using UnityEngine.EventSystems;
 using UnityAtoms;
 

@@ -91,9 +91,3 @@ namespace UnityEngine
         }
     }
 }
-
-// Namespace imported by AI.cs; none of its types are used.
-namespace UnityEngine.Animations
-{
-    internal static class Unused { }
-}

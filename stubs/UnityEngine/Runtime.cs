@@ -132,7 +132,6 @@ namespace UnityEngine
     {
         public static Color color = Color.white;
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 
     public class Camera : Behaviour

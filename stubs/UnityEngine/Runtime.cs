@@ -131,7 +131,9 @@ namespace UnityEngine
     public static class Gizmos
     {
         public static Color color = Color.white;
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        // What was drawn, in its colour, for the host to read.
+        public static readonly List<(Color color, Vector3 center, Vector3 size)> drawn = new List<(Color, Vector3, Vector3)>();
+        public static void DrawWireCube(Vector3 center, Vector3 size) => drawn.Add((color, center, size));
         public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 

@@ -43,8 +43,8 @@ public class InventorySlot : MonoBehaviour
         }
         if (inventory.storage.ContainsKey(item))
         {
-            inventory.SubItem(item, 1);
             amount--;
+            inventory.SubItem(item, 1);
             if (amount == 0)
                 ClearSlot();
             else

@@ -150,11 +150,11 @@ public class KeyCodeDictionary
     private void ChangeAxisBack(KeyCodeContainer keyCodeContainer)
     {
         var leftTriggerAxisName = inputAxis.GetAxisName(InputAxisType.LeftTrigger);
-        var value = axisDictionary.FirstOrDefault(x => x.Value == leftTriggerAxisName).ToString();
+        var value = axisDictionary.FirstOrDefault(x => x.Value == leftTriggerAxisName).Key ?? leftTriggerAxisName;
         inputAxis.SetAxisName(InputAxisType.LeftTrigger, value);
 		
         var rightTriggerAxisName = inputAxis.GetAxisName(InputAxisType.RightTrigger);
-        var value1 = axisDictionary.FirstOrDefault(x => x.Value == rightTriggerAxisName).ToString();
+        var value1 = axisDictionary.FirstOrDefault(x => x.Value == rightTriggerAxisName).Key ?? rightTriggerAxisName;
         inputAxis.SetAxisName(InputAxisType.RightTrigger, value1);
         
         switch (keyCodeContainer.controllerAxis)

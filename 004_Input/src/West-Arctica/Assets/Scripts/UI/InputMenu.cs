@@ -10,7 +10,7 @@ public class InputMenu : MonoBehaviour
 {
     private GameObject player;
     private IInputProvider inputProvider;
-    private BoolVariable pausedVariable;
+    [SerializeField] private BoolVariable pausedVariable;
     private CinemachineBrain cameraController;
     private KeyCodeDictionary keyCodeDictionary = new KeyCodeDictionary();
 

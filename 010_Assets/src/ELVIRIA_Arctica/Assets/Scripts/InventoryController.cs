@@ -457,7 +457,6 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
                 );
             }
 
-            inventoryPageDown.SetActive(false);
         } //mayby node needed but helps for 16 items for one page
         else if (currentInventory.storage.Count % 16 == 0)
         {
@@ -545,6 +544,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
     public void PageUpInventory()
     {
         currentInventoryPage--;
+        inventoryPageDown.SetActive(true);
         if (currentInventoryPage == 1)
         {
             inventoryPageUp.SetActive(false);
@@ -568,6 +568,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
     public void PageDownInventory()
     {
         currentInventoryPage++;
+        inventoryPageUp.SetActive(true);
         if ((currentInventoryPage * 16) <= currentInventory.storage.Count)
         {
             for (int i = 0; i < 16; i++)
@@ -579,7 +580,6 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
                 );
             }
             
-            inventoryPageDown.SetActive(false);
         }
         else if (currentInventory.storage.Count % 16 == 0)
         {
@@ -614,7 +614,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
 
         inventoryPageCount.GetComponent<TextMeshProUGUI>()
             .SetText( "Seite " + currentInventoryPage + " von " + (currentInventory.storage.Count / 16 + 1));
-        
+        inventoryPageDown.SetActive(currentInventoryPage * 16 < currentInventory.storage.Count);
         eventProxy.SetSelectedGameObject(inventoryPageUp);
         
     }

@@ -33,7 +33,7 @@ namespace Scripts.Questing
             activeQuests.Add(quest);
         }
 
-        // Completes the active goals waiting on the target; a quest with all required goals done is completed
+        // Completes the active goals waiting on the target; a quest with all required goals done is completed, its goals no longer active
         public void Progress(GoalTarget target)
         {
             foreach (var quest in activeQuests.ToArray())
@@ -52,6 +52,7 @@ namespace Scripts.Questing
                 {
                     activeQuests.Remove(quest);
                     completedQuests.Add(quest);
+                    quest.ActiveGoals().ForEach(goal => goal.active = false);
                 }
             }
         }

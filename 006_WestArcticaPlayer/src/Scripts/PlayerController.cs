@@ -296,6 +296,7 @@ public class PlayerController : MonoBehaviour, InputActionsAsset.IGameplayAction
 
         if (!sneakToggled || !playerState.isSprinting.Value) return;
         sneakToggled = !sneakToggled;
+        playerState.isSneaking.Value = sneakToggled;
         anim.SetBool(IsCrouching, sneakToggled);
     }
 

@@ -33,7 +33,6 @@ namespace UnityEngine.AI
 
         public Vector3 velocity { get; private set; }
         bool hasPath => current.status == NavMeshPathStatus.PathComplete && current.corners.Length > 1;
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;
 
         public Vector3 destination
         {

@@ -10,10 +10,6 @@ namespace UnityEngine.EventSystems
             this.eventSystem = eventSystem;
         }
 
-        public bool used { get; private set; }
-
-        public void Use() => used = true;
-
         public GameObject selectedObject
         {
             get => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
@@ -38,6 +34,5 @@ namespace UnityEngine.EventSystems
     {
         public GameObject gameObject;
         public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public bool isLoaded => SceneManager.loaded.Contains(name);
-        public bool IsValid() => name != null;
         public static bool operator ==(Scene a, Scene b) => a.name == b.name;
         public static bool operator !=(Scene a, Scene b) => a.name != b.name;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -48,9 +47,7 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<string> loaded = new List<string> { "Main" };
         static string active = "Main";
 
-        public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => new Scene { name = active };
-        public static Scene GetSceneAt(int index) => new Scene { name = loaded[index] };
         public static Scene GetSceneByName(string name) => loaded.Contains(name) ? new Scene { name = name } : default;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)

@@ -6,26 +6,23 @@ using Xunit;
 
 public class AudioTests : Scene
 {
-    static AudioClip C(string n, float l = 1) => new AudioClip { name = n, length = l };
-    static AudioMixerSnapshot S() => new AudioMixerSnapshot();
-    static string Heard => string.Join(" ", AudioSource.log.Select(p => p.clip.name));
-    static AudioMixerSnapshot Snap => AudioMixerSnapshot.last;
-    static T Add<T>(string n, params System.Type[] t) where T : Component => Make(n, t.Append(typeof(T)).ToArray()).GetComponent<T>();
-    static T On<T>(T c) where T : Component { c.gameObject.SetActive(true); return c; }
+    static AudioClip Sound(string name, float length = 1) => new AudioClip { name = name, length = length };
+    static AudioMixerSnapshot Snapshot() => new AudioMixerSnapshot();
+    static string Played => string.Join(" ", AudioSource.log.Select(play => play.clip.name));
+    static AudioMixerSnapshot Current => AudioMixerSnapshot.last;
 
     [Fact]
     public void RandomClipViaTempSource()
     {
         Random.InitState(3);
-        var a = Add<AudioComponent>("S");
-        (a.clips, a.mixerGroup, a.transform.position) = (new[] { C("a", 2), C("b", 2) }, new AudioMixerGroup(), Vector3.one);
-        On(a);
+        var audio = Obj<AudioComponent>(("clips", new[] { Sound("a", 2), Sound("b", 2) }), ("mixerGroup", new AudioMixerGroup()));
+        audio.transform.position = Vector3.one;
         while (AudioSource.log.Count == 0) Frames(1);
         Assert.InRange(Time.time, 5f, 10.02f);
-        var s = AudioSource.log[0].source;
-        Assert.Equal(("TempAudio", a.mixerGroup, 1f, Vector3.one, true), (s.name, s.outputAudioMixerGroup, s.spatialBlend, s.transform.position, a.clips.Contains(s.clip)));
+        var source = AudioSource.log[0].source;
+        Assert.Equal(("TempAudio", audio.mixerGroup, 1f, Vector3.one, true), (source.name, source.outputAudioMixerGroup, source.spatialBlend, source.transform.position, audio.clips.Contains(source.clip)));
         Engine.Run(2.1f);
-        Assert.True(s == null);
+        Assert.True(source == null);
         Engine.Run(10f);
         Assert.Equal(2, AudioSource.log.Count);
     }
@@ -33,11 +30,10 @@ public class AudioTests : Scene
     [Fact]
     public void DummyCollisionPlaysOwnClip()
     {
-        var a = Add<AudioComponent>("S");
-        a.clip = C("own");
-        foreach (var o in "Wolf PlayerDummy".Split(' '))
-            On(a).SendMessage("OnCollisionEnter", new Collision(Add<BoxCollider>(o)));
-        Assert.Equal("own", Heard);
+        var audio = Obj<AudioComponent>(("clip", Sound("own")));
+        foreach (var name in "Wolf PlayerDummy".Split(' '))
+            audio.SendMessage("OnCollisionEnter", new Collision(Make(name, typeof(BoxCollider)).GetComponent<Collider>()));
+        Assert.Equal("own", Played);
     }
 
     [Theory]
@@ -45,126 +41,125 @@ public class AudioTests : Scene
     [InlineData(true)]
     public void OpponentNearSwapsAmbience(bool destroy)
     {
-        var src = On(Add<AudioSource>("SoundManager", typeof(AudioSource), typeof(AudioSource))).GetComponents<AudioSource>();
-        (src[1].volume, src[2].volume) = (0.6f, 0);
-        var p = On(Add<FadeOutIn>("Player"));
-        var w = Add<CapsuleCollider>("Walross", typeof(WalrossOnDestroy));
-        w.tag = "Opponent";
+        var sources = Obj<AudioSource>(Make("SoundManager", typeof(AudioSource), typeof(AudioSource))).GetComponents<AudioSource>();
+        (sources[1].volume, sources[2].volume) = (0.6f, 0);
+        var player = Obj<FadeOutIn>(Make("Player"));
+        var walross = Make("Walross", typeof(WalrossOnDestroy), typeof(CapsuleCollider));
+        walross.tag = "Opponent";
         Frames(1, 0.1f);
-        p.SendMessage("OnTriggerEnter", On(w));
+        walross.SetActive(true);
+        player.SendMessage("OnTriggerEnter", walross.GetComponent<Collider>());
         Frames(1, 0.1f);
-        Assert.Equal("0.56 0.07", $"{src[1].volume:0.00} {src[2].volume:0.00}");
+        Assert.Equal("0.56 0.07", $"{sources[1].volume:0.00} {sources[2].volume:0.00}");
         Engine.Run(3f, 0.1f);
-        Assert.Equal((0f, true), (src[1].volume, src[2].volume >= 0.2f));
-        if (destroy) Object.Destroy(w.gameObject);
-        else p.SendMessage("OnTriggerExit", w);
+        Assert.Equal((0f, true), (sources[1].volume, sources[2].volume >= 0.2f));
+        if (destroy) Object.Destroy(walross);
+        else player.SendMessage("OnTriggerExit", walross.GetComponent<Collider>());
         Engine.Run(3f, 0.1f);
-        Assert.Equal((true, 0f), (src[1].volume >= 0.6f, src[2].volume));
+        Assert.Equal((true, 0f), (sources[1].volume >= 0.6f, sources[2].volume));
     }
 
     [Fact]
     public void AnimationEventsPlayClips()
     {
-        var ps = On(Add<PlayerSounds>("P", typeof(AudioSource)).SetSerialized("singleClips", new[] { C("roll"), C("jump") })
-            .SetSerialized("stepClips1", new[] { C("a"), C("a") }).SetSerialized("stepClips2", new[] { C("b"), C("b") })
-            .SetSerialized("dmgClips", new[] { C("d0"), C("d1") }));
-        foreach (var e in "Jog Jog2 Roll Jump PickUp Sprint Walk Creep Hit Hit Hit".Split(' ')) ps.SendMessage(e);
-        Assert.Equal("a b roll jump jump a a a d1 d0 d1", Heard);
-        Assert.Equal((1f, 0.6f), (AudioSource.log.Last().volume, ps.GetComponent<AudioSource>().volume));
+        var sounds = Obj<PlayerSounds>(Make("P", typeof(AudioSource)), ("singleClips", new[] { Sound("roll"), Sound("jump") }),
+            ("stepClips1", new[] { Sound("a"), Sound("a") }), ("stepClips2", new[] { Sound("b"), Sound("b") }),
+            ("dmgClips", new[] { Sound("d0"), Sound("d1") }));
+        foreach (var anim in "Jog Jog2 Roll Jump PickUp Sprint Walk Creep Hit Hit Hit".Split(' ')) sounds.SendMessage(anim);
+        Assert.Equal("a b roll jump jump a a a d1 d0 d1", Played);
+        Assert.Equal((1f, 0.6f), (AudioSource.log.Last().volume, sounds.GetComponent<AudioSource>().volume));
     }
 
     [Fact]
     public void QuestSoundAndVolumeSliders()
     {
-        On(Add<QuestSounds>("Q", typeof(AudioSource)).SetSerialized("questClips", new[] { C("q0"), C("q1") })).PlayQuestSound(1);
-        var v = On(Add<SetVolume>("Options"));
-        v.mixer = new AudioMixer();
-        v.SetMasterLevel(1);
-        v.SetMusicLevel(0.1f);
-        v.SetEffectsLevel(0.01f);
-        Assert.Equal("q1", Heard);
-        Assert.Equal("0 -20 -40", string.Join(" ", "Master Music Effects".Split(' ').Select(n => v.mixer.GetFloat(n + "Volume", out var db) ? $"{db:0.#}" : "")));
+        Obj<QuestSounds>(Make("Q", typeof(AudioSource)), ("questClips", new[] { Sound("q0"), Sound("q1") })).PlayQuestSound(1);
+        var volume = Obj<SetVolume>(("mixer", new AudioMixer()));
+        volume.SetMasterLevel(1);
+        volume.SetMusicLevel(0.1f);
+        volume.SetEffectsLevel(0.01f);
+        Assert.Equal("q1", Played);
+        Assert.Equal("0 -20 -40", string.Join(" ", "Master Music Effects".Split(' ').Select(group => volume.mixer.GetFloat(group + "Volume", out var db) ? $"{db:0.#}" : "")));
     }
 
     static (SoundControl, AudioSource[]) Control()
     {
-        var sc = Add<SoundControl>("P", Enumerable.Repeat(typeof(AudioSource), 4).ToArray());
-        sc.clips = Enumerable.Range(0, 5).Select(i => C("c" + i)).ToArray();
-        (sc.unpaused, sc.aim, sc.freezing, sc.fin) = (S(), S(), S(), S());
-        return (On(sc), sc.GetComponents<AudioSource>());
+        var control = Obj<SoundControl>(Make("P", Enumerable.Repeat(typeof(AudioSource), 4).ToArray()),
+            ("clips", Enumerable.Range(0, 5).Select(i => Sound("c" + i)).ToArray()),
+            ("unpaused", Snapshot()), ("aim", Snapshot()), ("freezing", Snapshot()), ("fin", Snapshot()));
+        return (control, control.GetComponents<AudioSource>());
     }
 
     [Fact]
     public void StatesPlayClips()
     {
-        var (sc, src) = Control();
-        sc.isDrawingWeapon(false);
-        sc.isPullingBowString(false);
-        sc.CanSprint(false);
-        sc.isAttacking(false);
-        sc.isPullingBowString(false);
-        var stop = !src[0].isPlaying;
-        sc.CanSprint(false);
-        sc.CanSprint(true);
-        Assert.Equal(("c2 c3 c0 c1 c0", true, false), (Heard, stop, src[0].isPlaying));
+        var (control, sources) = Control();
+        control.isDrawingWeapon(false);
+        control.isPullingBowString(false);
+        control.CanSprint(false);
+        control.isAttacking(false);
+        control.isPullingBowString(false);
+        var stop = !sources[0].isPlaying;
+        control.CanSprint(false);
+        control.CanSprint(true);
+        Assert.Equal(("c2 c3 c0 c1 c0", true, false), (Played, stop, sources[0].isPlaying));
     }
 
     [Fact]
     public void StatesSwitchSnapshots()
     {
-        var (sc, src) = Control();
-        var awake = Snap;
-        sc.isAiming(true);
-        var aim = Snap;
-        sc.isAiming(false);
-        Assert.Equal((sc.unpaused, sc.aim, sc.unpaused), (awake, aim, Snap));
-        sc.isDying(true);
+        var (control, sources) = Control();
+        var awake = Current;
+        control.isAiming(true);
+        var aim = Current;
+        control.isAiming(false);
+        Assert.Equal((control.unpaused, control.aim, control.unpaused), (awake, aim, Current));
+        control.isDying(true);
         Engine.Run(1.48f);
-        Assert.Same(sc.unpaused, Snap);
+        Assert.Same(control.unpaused, Current);
         Frames(2);
-        Assert.Equal((sc.fin, "c4", src[2]), (Snap, Heard, AudioSource.log[0].source));
-        src[3].volume = 0;
-        sc.getCold(0.1f);
+        Assert.Equal((control.fin, "c4", sources[2]), (Current, Played, AudioSource.log[0].source));
+        sources[3].volume = 0;
+        control.getCold(0.1f);
         Engine.Run(1.2f, 0.1f);
-        Assert.Equal((sc.freezing, true), (Snap, src[3].volume is >= 0.3f and < 0.34f));
-        sc.getCold(0.5f);
+        Assert.Equal((control.freezing, true), (Current, sources[3].volume is >= 0.3f and < 0.34f));
+        control.getCold(0.5f);
         Engine.Run(3.1f, 0.1f);
-        Assert.Equal((sc.unpaused, 0f), (Snap, src[3].volume));
+        Assert.Equal((control.unpaused, 0f), (Current, sources[3].volume));
     }
 
     [Fact]
     public void MenuSounds()
     {
-        var m = Add<Scr_MenuSounds>("SoundUIManager", typeof(AudioSource));
-        (m.source1, m.selectSound, m.cancelSound, m.clickSound, m.paused, m.unpaused) = (m.GetComponent<AudioSource>(), C("sel"), C("can"), C("click"), S(), S());
-        On(m);
-        var b = On(Add<AudioEventTrigger>("B", typeof(EventTrigger))).gameObject;
-        On(Add<EventSystem>("ES")).SetSelectedGameObject(b);
-        ExecuteEvents.Execute(b, null, ExecuteEvents.cancelHandler);
-        ExecuteEvents.Execute(b, null, ExecuteEvents.submitHandler);
-        Assert.Equal("sel can click", Heard);
-        m.PausedSound();
-        var run = Snap;
+        var manager = Make("SoundUIManager", typeof(AudioSource));
+        var menu = Obj<Scr_MenuSounds>(manager, ("source1", manager.GetComponent<AudioSource>()), ("selectSound", Sound("sel")),
+            ("cancelSound", Sound("can")), ("clickSound", Sound("click")), ("paused", Snapshot()), ("unpaused", Snapshot()));
+        var button = Obj<AudioEventTrigger>(Make("B", typeof(EventTrigger))).gameObject;
+        Obj<EventSystem>().SetSelectedGameObject(button);
+        ExecuteEvents.Execute(button, null, ExecuteEvents.cancelHandler);
+        ExecuteEvents.Execute(button, null, ExecuteEvents.submitHandler);
+        Assert.Equal("sel can click", Played);
+        menu.PausedSound();
+        var running = Current;
         Time.timeScale = 0;
-        m.PausedSound();
-        Assert.Equal((m.paused, m.unpaused), (run, Snap));
+        menu.PausedSound();
+        Assert.Equal((menu.paused, menu.unpaused), (running, Current));
     }
 
     [Fact]
     public void CutSceneRunsOnce()
     {
-        var cl = On(Add<SphereCollider>("Chunk Loader"));
-        var obj = Make("Cut");
-        var cut = Add<StartCutScene>("T").SetSerialized("trigger", obj);
-        (cut.cutScene, cut.unpaused) = (S(), S());
-        var pc = Add<CapsuleCollider>("Player");
-        pc.tag = "Player";
-        On(cut).SendMessage("OnTriggerEnter", pc);
+        var loader = Obj<SphereCollider>(Make("Chunk Loader"));
+        var trigger = Make("Cut");
+        var cut = Obj<StartCutScene>(("trigger", trigger), ("cutScene", Snapshot()), ("unpaused", Snapshot()));
+        var player = Make("Player", typeof(CapsuleCollider)).GetComponent<Collider>();
+        player.tag = "Player";
+        cut.SendMessage("OnTriggerEnter", player);
         Engine.Run(31.9f);
-        Assert.Equal((500f, true, cut.cutScene), (cl.radius, obj.activeSelf, Snap));
+        Assert.Equal((500f, true, cut.cutScene), (loader.radius, trigger.activeSelf, Current));
         Engine.Run(0.2f);
-        Assert.Equal((100f, false, cut.unpaused), (cl.radius, obj.activeSelf, Snap));
-        cut.SendMessage("OnTriggerEnter", pc);
-        Assert.Equal(100f, cl.radius);
+        Assert.Equal((100f, false, cut.unpaused), (loader.radius, trigger.activeSelf, Current));
+        cut.SendMessage("OnTriggerEnter", player);
+        Assert.Equal(100f, loader.radius);
     }
 }

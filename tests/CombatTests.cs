@@ -8,34 +8,26 @@ public class CombatTests : Scene
 {
     static AI Enemy(float walkRadius = 0, float speed = 1, BoolVariable crouch = null)
     {
-        var go = Make("Enemy", typeof(NavMeshAgent), typeof(Animator), typeof(EnemyHealthComponent), typeof(AI));
+        var enemy = Make("Enemy", typeof(NavMeshAgent), typeof(Animator), typeof(EnemyHealthComponent));
         var body = new GameObject("Body");
         var head = new GameObject("Head");
-        body.transform.SetParent(go.transform);
+        body.transform.SetParent(enemy.transform);
         head.transform.SetParent(body.transform);
         head.transform.localPosition = new Vector3(0, 1.7f, 0);
-        var health = go.GetComponent<EnemyHealthComponent>().SetSerialized("baseHealth", new IntReference(8)).SetSerialized("bonusStartHealth", 2);
-        var ai = Set(go.GetComponent<AI>(), ("npcHead", head), ("npcBody", body), ("maxDistance", 10f), ("combatDistance", 2f),
+        var health = Set(enemy.GetComponent<EnemyHealthComponent>(), ("baseHealth", new IntReference(8)), ("bonusStartHealth", 2));
+        return Obj<AI>(enemy, ("npcHead", head), ("npcBody", body), ("maxDistance", 10f), ("combatDistance", 2f),
             ("patrolDistance", 1f), ("maxAngle", 60f), ("attentionSpan", 2), ("attackTime", 1), ("turnSpeed", 5f), ("speed", speed),
             ("walkRadius", walkRadius), ("damage", 3), ("enemyHealth", health), ("isCrouching", crouch));
-        go.SetActive(true);
-        return ai;
     }
 
     static PlayerHealthComponent Health(PlayerStateMachine state, IntVariable value = null) =>
-        Set(Player(state).gameObject.AddComponent<PlayerHealthComponent>(), ("maxPlayerHealth", Int()), ("playerHealth", value ?? Int()), ("startValue", 10),
+        Obj<PlayerHealthComponent>(Player(state).gameObject, ("maxPlayerHealth", Int()), ("playerHealth", value ?? Int()), ("startValue", 10),
             ("rechargeHealthValue", 2), ("regenWaitInterval", 3f), ("playerState", state));
-
-    static T Set<T>(T c, params (string, object)[] fields)
-    {
-        foreach (var (f, v) in fields) c.SetSerialized(f, v);
-        return c;
-    }
 
     static float Wait(System.Func<bool> done)
     {
         var start = Time.time;
-        for (var t = 0; !done() && t < 500; t++) Frames(1);
+        for (var frame = 0; !done() && frame < 500; frame++) Frames(1);
         return Time.time - start;
     }
 

@@ -14,36 +14,33 @@ using static Xunit.Assert;
 
 public class HudTests : Scene
 {
-    static T Part<T>(GameObject parent = null, params (string, object)[] fields) where T : Component
+    static GameObject UiObject(Component parent = null)
     {
-        var go = Make(typeof(T).Name, typeof(RectTransform), typeof(T));
-        go.transform.SetParent(parent?.transform);
-        foreach (var (f, v) in fields) go.GetComponent<T>().SetSerialized(f, v);
-        go.SetActive(true);
-        return go.GetComponent<T>();
+        var ui = Make("UI", typeof(RectTransform));
+        ui.transform.SetParent(parent?.transform);
+        return ui;
     }
 
-    static RectTransform Rect(Component c, float w, float h) =>
-        (RectTransform)c.transform.SetSerialized("sizeDelta", new Vector2(w, h));
+    static RectTransform Rect(Component ui, float width, float height) =>
+        (RectTransform)ui.transform.SetSerialized("sizeDelta", new Vector2(width, height));
 
     [Fact]
     public void Notifications()
     {
-        var note = Part<HudNotificationManager>();
-        note.SetSerialized("rect", Rect(note, 300, 50)).SetSerialized("icon", Part<Image>(note.gameObject))
-            .SetSerialized("text", Part<TextMeshProUGUI>(note.gameObject));
-        var e = Asset<HudNotificationEvent>();
-        var hud = Rect(Part<HudNotificationController>(null, ("Event", e), ("notificationPrefab", note.transform),
+        var note = Obj<HudNotificationManager>(UiObject());
+        Set(note, ("rect", Rect(note, 300, 50)), ("icon", Obj<Image>(UiObject(note))), ("text", Obj<TextMeshProUGUI>(UiObject(note))));
+        var notices = Asset<HudNotificationEvent>();
+        var hud = Rect(Obj<HudNotificationController>(UiObject(), ("Event", notices), ("notificationPrefab", note.transform),
             ("notificationLifetime", 1f), ("positionOverLifetime", AnimationCurve.Linear(0, 0, 1, 1))), 400, 600);
-        e.Raise(new HudNotification { text = "a\nb\nc" });
+        notices.Raise(new HudNotification { text = "a\nb\nc" });
         Run(0.5f);
-        e.Raise(new HudNotification { icon = new Sprite(), text = "hi" });
-        RectTransform a = (RectTransform)hud.GetChild(0), b = (RectTransform)hud.GetChild(1);
-        True(!a.GetComponentInChildren<Image>().enabled && b.GetComponentInChildren<Image>().enabled);
-        Equal(new Vector2(200, 235.2f), a.anchoredPosition, (u, v) => (u - v).magnitude < 0.01f);
-        Equal(new Vector2(0, 145.4f), b.anchoredPosition);
+        notices.Raise(new HudNotification { icon = new Sprite(), text = "hi" });
+        RectTransform first = (RectTransform)hud.GetChild(0), second = (RectTransform)hud.GetChild(1);
+        True(!first.GetComponentInChildren<Image>().enabled && second.GetComponentInChildren<Image>().enabled);
+        Equal(new Vector2(200, 235.2f), first.anchoredPosition, (u, v) => (u - v).magnitude < 0.01f);
+        Equal(new Vector2(0, 145.4f), second.anchoredPosition);
         Run(0.6f);
-        True(hud.childCount == 1 && b.anchoredPosition.y is > 146 and < 270);
+        True(hud.childCount == 1 && second.anchoredPosition.y is > 146 and < 270);
     }
 
     [Theory]
@@ -51,21 +48,21 @@ public class HudTests : Scene
     [InlineData(HintType.None)]
     public void Hints(HintType type)
     {
-        var s = new Sprite[13];
-        s[6] = new Sprite();
-        var img = Part<Image>();
-        var text = Part<TextMeshProUGUI>();
-        img.color = text.color = new Color(1, 1, 1, 0.2f);
-        var e = Asset<HintEvent>();
-        e.RegisterListener(Part<HintController>(null, ("hintSprites", s), ("sprite", img), ("text", text),
+        var sprites = new Sprite[13];
+        sprites[6] = new Sprite();
+        var image = Obj<Image>();
+        var text = Obj<TextMeshProUGUI>();
+        image.color = text.color = new Color(1, 1, 1, 0.2f);
+        var hints = Asset<HintEvent>();
+        hints.RegisterListener(Obj<HintController>(("hintSprites", sprites), ("sprite", image), ("text", text),
             ("opacity", AnimationCurve.Linear(0, 1, 1, 0))));
-        e.Raise(new HintInfo(type) { lifetime = 1 });
+        hints.Raise(new HintInfo(type) { lifetime = 1 });
         Frames(1);
-        True(text.text == type.ToString() && img.sprite == s[(int)type % 13] && img.enabled && text.enabled && img.color.a == 1);
+        True(text.text == type.ToString() && image.sprite == sprites[(int)type % 13] && image.enabled && text.enabled && image.color.a == 1);
         Run(1.48f);
         Equal(0.5f, text.color.a, 2);
         Run(0.6f);
-        False(img.enabled || text.enabled);
+        False(image.enabled || text.enabled);
     }
 
     [Theory]
@@ -76,8 +73,8 @@ public class HudTests : Scene
     {
         var cam = Make("Cam");
         cam.transform.rotation = Quaternion.Euler(30, 90, 0);
-        RectTransform north = Part<RectTransform>(), quest = Part<RectTransform>();
-        Part<CompassDirection>(null, ("questTarget", quest), ("directionTarget", north),
+        RectTransform north = Obj<RectTransform>(), quest = Obj<RectTransform>();
+        Obj<CompassDirection>(("questTarget", quest), ("directionTarget", north),
             ("player", Asset<GameObjectVariable>(("value", player ? Make("P") : null))),
             ("mainCamera", Asset<GameObjectVariable>(("value", camera ? cam : null))),
             ("currentQuest", Asset<Vector3Variable>(("value", new Vector3(0, 3, 10)))));
@@ -91,24 +88,24 @@ public class HudTests : Scene
     [InlineData(50, 0.6f)]
     public void HealthFeedback(int health, float weight)
     {
-        var vol = Part<Volume>();
-        Part<HealthFeedback>(null, ("maxPlayerHealth", Int(100)), ("volume", vol),
+        var volume = Obj<Volume>();
+        Obj<HealthFeedback>(("maxPlayerHealth", Int(100)), ("volume", volume),
             ("offset", new AnimationCurve(new Keyframe(0, 0.1f)))).CurrentHealth = health;
         Frames(1);
-        Equal(weight, vol.weight, 4);
+        Equal(weight, volume.weight, 4);
     }
 
     [Fact]
     public void AlphaEases()
     {
-        var e = Asset<FloatEvent>();
-        var img = Part<Image>();
-        Part<ColorAlphaFloatListener>(null, ("health01ChangedEvent", e), ("image", img));
-        e.Raise(0.25f);
+        var health = Asset<FloatEvent>();
+        var image = Obj<Image>();
+        Obj<ColorAlphaFloatListener>(("health01ChangedEvent", health), ("image", image));
+        health.Raise(0.25f);
         Frames(1, 0.5f);
-        Equal(0.875f, img.color.a, 3);
+        Equal(0.875f, image.color.a, 3);
         Run(20f);
-        Equal(0.75f, img.color.a, 3);
+        Equal(0.75f, image.color.a, 3);
     }
 
     [Theory]
@@ -119,58 +116,60 @@ public class HudTests : Scene
         var done = 0;
         var end = new UnityEvent();
         end.AddListener(() => done++);
-        var vol = Part<Volume>();
-        var c = Part<AnimateVolumeWeight>(null, ("volume", vol), ("weight", AnimationCurve.Linear(0, 0, 1, 1)),
+        var volume = Obj<Volume>();
+        var animate = Obj<AnimateVolumeWeight>(("volume", volume), ("weight", AnimationCurve.Linear(0, 0, 1, 1)),
             ("destroyGameObjectWhenFinsished", destroy), ("onFinished", end));
         Run(0.5f);
-        InRange(vol.weight, 0.42f, 0.49f);
+        InRange(volume.weight, 0.42f, 0.49f);
         Run(1f);
-        True(done == 1 && destroy == (c == null));
+        True(done == 1 && destroy == (animate == null));
     }
 
     [Fact]
     public void Credits()
     {
         var canvas = Make("Credits");
-        Transform a = Part<RectTransform>(canvas), b = Part<RectTransform>(canvas);
-        b.localPosition = a.localPosition = new Vector3(1920, 7, 0);
-        var menu = Part<MainMenu>(null, ("creditsCanvas", canvas));
+        Transform first = Obj<RectTransform>(), second = Obj<RectTransform>();
+        first.SetParent(canvas.transform);
+        second.SetParent(canvas.transform);
+        second.localPosition = first.localPosition = new Vector3(1920, 7, 0);
+        var menu = Obj<MainMenu>(("creditsCanvas", canvas));
         menu.HandleCredits();
         Run(1f);
-        True(a.localPosition == new Vector3(400, 7, 0) && b.localPosition.x == 400);
+        True(first.localPosition == new Vector3(400, 7, 0) && second.localPosition.x == 400);
         menu.HandleCredits();
         Run(1f);
-        True(a.localPosition.x == 1920 && b.localPosition.x == 1920);
+        True(first.localPosition.x == 1920 && second.localPosition.x == 1920);
     }
 
     [Fact]
     public void ButtonHighlight()
     {
-        var es = Part<EventSystem>();
-        var go = Part<ButtonHighlightFix>().gameObject;
-        var button = go.AddComponent<Button>();
-        var menu = Part<EventTrigger>();
+        var events = Obj<EventSystem>();
+        var fix = Obj<ButtonHighlightFix>().gameObject;
+        var button = fix.AddComponent<Button>();
+        var menu = Obj<EventTrigger>();
         menu.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.Select });
-        menu.triggers[0].callback.AddListener(_ => es.SetPointerOver(go));
-        es.SetPointerOver(go);
-        Same(go, es.currentSelectedGameObject);
-        es.SetSelectedGameObject(menu.gameObject);
+        menu.triggers[0].callback.AddListener(_ => events.SetPointerOver(fix));
+        events.SetPointerOver(fix);
+        Same(fix, events.currentSelectedGameObject);
+        events.SetSelectedGameObject(menu.gameObject);
         Equal(Selectable.SelectionState.Normal, button.currentSelectionState);
-        es.SetPointerOver(null);
-        es.SetSelectedGameObject(null);
-        es.SetSelectedGameObject(menu.gameObject);
-        True(es.currentSelectedGameObject == menu.gameObject && !Debug.logs.Exists(l => l.StartsWith("Error")));
+        events.SetPointerOver(null);
+        events.SetSelectedGameObject(null);
+        events.SetSelectedGameObject(menu.gameObject);
+        True(events.currentSelectedGameObject == menu.gameObject && !Debug.logs.Exists(log => log.StartsWith("Error")));
     }
 
     [Fact]
     public void ProxyAndCursor()
     {
         Cursor.visible = false;
-        var es = Part<EventSystem>();
-        var proxy = es.gameObject.AddComponent<EventSystemProxy>();
-        es.gameObject.AddComponent<EnableCursorOnAwake>();
+        var events = Obj<EventSystem>();
+        var proxy = events.gameObject.AddComponent<EventSystemProxy>();
+        events.gameObject.AddComponent<EnableCursorOnAwake>();
         proxy.sendNavigationEvents = false;
-        proxy.SetSelectedGameObject(es.gameObject);
-        True(Cursor.visible && !es.sendNavigationEvents && proxy.currentSelectedGameObject == es.gameObject);
+        proxy.SetSelectedGameObject(events.gameObject);
+        True(Cursor.visible && !events.sendNavigationEvents && proxy.currentSelectedGameObject == events.gameObject);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Cinemachine;
 using TMPro;
@@ -6,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static UnityEngine.KeyCode;
-using Ax = InputAxisType;
 
 public class InputTests : Scene
 {
@@ -14,49 +14,45 @@ public class InputTests : Scene
     readonly string[] Acts = { "Interact", "Jump", "Aim", "DrawWeapon", "Attack", "Dodge", "Sprint", "Sneak", "PauseGame", "OpenMap" };
     GameObject panel; BoolVariable paused; CinemachineBrain brain;
 
-    KeyCodeContainer Keys(int i, Ax axis = 0) => Asset<KeyCodeContainer>(("keyboardKey", A + i),
+    KeyCodeContainer Keys(int i, InputAxisType axis = 0) => Asset<KeyCodeContainer>(("keyboardKey", A + i),
         ("controllerKey", JoystickButton0 + i), ("controllerAxisUsed", axis != 0), ("controllerAxis", axis));
-    KeyCodeContainer[] Set() => Enumerable.Range(0, 10).Select(i => Keys(i)).ToArray();
+    KeyCodeContainer[] Bindings() => Enumerable.Range(0, 10).Select(i => Keys(i)).ToArray();
     string Field(int i) => char.ToLower(Acts[i][0]) + Acts[i][1..] + "Keys";
-    bool Call(object o, string m) => (bool)o.GetType().GetMethod(m).Invoke(o, null);
+    bool Call(object target, string method) => (bool)target.GetType().GetMethod(method).Invoke(target, null);
     void Tap(KeyCode key) { Input.Press(key); Frames(1); Input.Release(key); }
-    void Click(string b) => panel.transform.Find(b).GetComponent<Button>().OnPointerClick(null);
-    string Text(string b) => panel.transform.Find(b).GetChild(0).GetComponent<TextMeshProUGUI>().text;
+    void Click(string button) => panel.transform.Find(button).GetComponent<Button>().OnPointerClick(null);
+    string Text(string button) => panel.transform.Find(button).GetChild(0).GetComponent<TextMeshProUGUI>().text;
 
     PlayerInputProvider Provider(KeyCodeContainer[] keys)
     {
-        var p = Make("Player", typeof(PlayerInputProvider)).GetComponent<PlayerInputProvider>();
-        p.tag = "Player";
-        for (var i = 0; i < 10; i++) p.SetSerialized(Field(i), keys[i]);
-        p.gameObject.SetActive(true);
-        return p;
+        var provider = Obj<PlayerInputProvider>(Make("Player"), Enumerable.Range(0, 10).Select(i => (Field(i), (object)keys[i])).ToArray());
+        provider.tag = "Player";
+        return provider;
     }
 
-    GameObject MakeBtn(string name)
+    GameObject NewButton(string name)
     {
-        var b = Make(name, typeof(Button));
-        Make("Text", typeof(TextMeshProUGUI)).transform.SetParent(b.transform);
-        b.transform.SetParent(panel.transform);
-        b.SetActive(true);
-        return b;
+        var button = Make(name, typeof(Button));
+        Make("Text", typeof(TextMeshProUGUI)).transform.SetParent(button.transform);
+        button.transform.SetParent(panel.transform);
+        button.SetActive(true);
+        return button;
     }
 
     InputMenu Menu()
     {
-        var keys = Set();
-        brain = Make("Cam", typeof(Camera), typeof(CinemachineBrain)).GetComponent<CinemachineBrain>();
+        var keys = Bindings();
+        brain = Obj<CinemachineBrain>(Make("Cam", typeof(Camera)));
         brain.tag = "MainCamera";
-        brain.gameObject.SetActive(true);
         Provider(keys);
         (panel = Make("Panel")).SetActive(true);
-        var menu = Make("Menu", typeof(InputMenu)).GetComponent<InputMenu>().SetSerialized("menuPanel", panel)
-            .SetSerialized("pausedVariable", paused = Bool()).SetSerialized("quitButton", MakeBtn("quit"));
+        var fields = new List<(string, object)> { ("menuPanel", panel), ("pausedVariable", paused = Bool()), ("quitButton", NewButton("quit")) };
         foreach (var i in new[] { 0, 1, 4, 5, 6, 7, 8, 9 })
         {
-            menu.SetSerialized(Field(i), keys[i]);
-            foreach (var k in new[] { "keyboard", "controller" }) menu.SetSerialized(k + Acts[i] + "Button", MakeBtn(k + Acts[i]));
+            fields.Add((Field(i), keys[i]));
+            foreach (var device in new[] { "keyboard", "controller" }) fields.Add((device + Acts[i] + "Button", NewButton(device + Acts[i])));
         }
-        menu.gameObject.SetActive(true);
+        var menu = Obj<InputMenu>(fields.ToArray());
         Frames(1);
         return menu;
     }
@@ -64,43 +60,43 @@ public class InputTests : Scene
     [Fact]
     public void PlayerKeysAndAxes()
     {
-        var keys = Set();
-        keys[4] = Keys(4, Ax.RightTrigger);
-        var p = Provider(keys);
-        foreach (var a in new[] { "LS_Horizontal", "Horizontal", "Vertical", "RS_Horizontal", "Mouse Y" }) Input.SetAxis(a, .5f);
-        Assert.Equal(new Vector3(1, 0, .5f), p.WalkDirection());
-        Assert.Equal(new Vector3(.5f, .5f, 0), p.CameraDirection());
+        var keys = Bindings();
+        keys[4] = Keys(4, InputAxisType.RightTrigger);
+        var provider = Provider(keys);
+        foreach (var axis in new[] { "LS_Horizontal", "Horizontal", "Vertical", "RS_Horizontal", "Mouse Y" }) Input.SetAxis(axis, .5f);
+        Assert.Equal(new Vector3(1, 0, .5f), provider.WalkDirection());
+        Assert.Equal(new Vector3(.5f, .5f, 0), provider.CameraDirection());
         for (var i = 0; i < 10; i++)
         {
             Input.Press(A + i);
-            Assert.True(Call(p, Acts[i]));
+            Assert.True(Call(provider, Acts[i]));
             Frames(1);
-            Assert.Equal(i == 2 || i == 6, Call(p, Acts[i]));
+            Assert.Equal(i == 2 || i == 6, Call(provider, Acts[i]));
         }
         Input.Release(E);
-        Assert.True(p.AttackReleased());
+        Assert.True(provider.AttackReleased());
         Input.SetAxis("Right_Trigger", .19f);
-        Assert.False(p.Attack());
+        Assert.False(provider.Attack());
         Input.SetAxis("Right_Trigger", .2f);
-        Assert.True(p.Attack() && p.AttackHold() && !p.Attack());
+        Assert.True(provider.Attack() && provider.AttackHold() && !provider.Attack());
         Input.SetAxis("Right_Trigger", 0);
-        Assert.True(p.AttackReleased());
+        Assert.True(provider.AttackReleased());
     }
 
     [Fact]
     public void MacRoundTrip()
     {
-        var keys = Set();
-        keys[0] = Keys(0, Ax.DPadLeft);
+        var keys = Bindings();
+        keys[0] = Keys(0, InputAxisType.DPadLeft);
         SystemInfo.operatingSystem = Mac;
-        var p = Provider(keys);
+        var provider = Provider(keys);
         Input.Press(JoystickButton7); Input.Press(JoystickButton17);
         Input.SetAxis("RS_Horizontal_Mac", 1);
-        Assert.True(p.Interact() && p.Jump() && p.CameraDirection().x == 1);
-        p.gameObject.SetActive(false);
+        Assert.True(provider.Interact() && provider.Jump() && provider.CameraDirection().x == 1);
+        provider.gameObject.SetActive(false);
         for (var i = 0; i < 10; i++) Assert.Equal(JoystickButton0 + i, keys[i].controllerKey);
         Assert.True(keys[0].controllerAxisUsed);
-        Assert.Equal("Left_Trigger", new InputAxis().GetAxisName(Ax.LeftTrigger));
+        Assert.Equal("Left_Trigger", new InputAxis().GetAxisName(InputAxisType.LeftTrigger));
     }
 
     [Theory]
@@ -116,11 +112,10 @@ public class InputTests : Scene
     public void UINavigation(bool on, string os, string method, KeyCode key, string axis = "", float value = 0)
     {
         if (os != null) SystemInfo.operatingSystem = os;
-        var go = Make("UI", typeof(UIInputProvider));
-        go.SetActive(true);
+        var provider = Obj<UIInputProvider>();
         Input.SetAxis(axis, value);
         Input.Press(key);
-        Assert.Equal(on, Call(go.GetComponent<UIInputProvider>(), method));
+        Assert.Equal(on, Call(provider, method));
     }
 
     [Fact]
@@ -145,17 +140,17 @@ public class InputTests : Scene
     [InlineData(null, None, "DPadDown", "DPad_Down", -1)]
     [InlineData(Mac, JoystickButton7)]
     [InlineData(Mac, None, Wait, "DPad_Down", -1)]
-    public void Rebind(string os, KeyCode key, string label = null, string axis = "", float v = 0)
+    public void Rebind(string os, KeyCode key, string label = null, string axis = "", float value = 0)
     {
-        var b = (key is K or Mouse1 ? "keyboard" : "controller") + "Jump";
+        var button = (key is K or Mouse1 ? "keyboard" : "controller") + "Jump";
         if (os != null) SystemInfo.operatingSystem = os;
         Menu();
         Tap(I);
-        Click(b);
+        Click(button);
         Event.Queue(new Event { type = key < Mouse0 ? EventType.KeyDown : EventType.MouseDown, keyCode = key, button = key - Mouse0 });
-        Input.SetAxis(axis, v);
+        Input.SetAxis(axis, value);
         Tap(key);
-        Assert.Equal(label ?? key.ToString(), Text(b));
+        Assert.Equal(label ?? key.ToString(), Text(button));
     }
 
     [Fact]

@@ -19,9 +19,7 @@ public class InventoryTests : Scene
         var food = NewFood(hunger);
         var ui = Make("UI");
         ui.SetActive(true);
-        var manager = Make("Items", typeof(ItemManager)).GetComponent<ItemManager>()
-            .SetSerialized("itemList", inventory).SetSerialized("inventoryUi", ui);
-        manager.gameObject.SetActive(true);
+        var manager = Obj<ItemManager>(("itemList", inventory), ("inventoryUi", ui));
         Frames(1);
         Assert.False(ui.activeSelf);
         manager.AddItem(food, 3);
@@ -76,12 +74,12 @@ public class InventoryTests : Scene
     [InlineData(false, 0)]
     public void DebugItemsOnlyInDebugMode(bool debug, int count)
     {
-        var a = NewItem();
+        var item = NewItem();
         var inventory = Asset<Inventory>(("debugMode", debug),
-            ("debugItemArray", new[] { a, NewItem() }), ("debugAmountArray", new[] { 4, 1 }));
+            ("debugItemArray", new[] { item, NewItem() }), ("debugAmountArray", new[] { 4, 1 }));
         inventory.initDebugArray();
         Assert.Equal(count, inventory.storage.Count);
-        if (debug) Assert.Equal(4, inventory.storage[a]);
+        if (debug) Assert.Equal(4, inventory.storage[item]);
     }
 
     Inventory inventory;
@@ -92,10 +90,8 @@ public class InventoryTests : Scene
     {
         InputSystem.AddDevice<Keyboard>();
         (inventory, picking, player) = (Asset<Inventory>(), Bool(), Make("Player", typeof(CapsuleCollider)));
-        var pickUp = Make("Berry", typeof(SphereCollider), typeof(ItemPickUp)).GetComponent<ItemPickUp>()
-            .SetSerialized("sO", NewItem()).SetSerialized("playerIsPickingUp", picking)
-            .SetSerialized("foodInventory", inventory).SetSerialized("pickUpAnimationClip", Clip(1f));
-        pickUp.gameObject.SetActive(true);
+        var pickUp = Obj<ItemPickUp>(Make("Berry", typeof(SphereCollider)), ("sO", NewItem()), ("playerIsPickingUp", picking),
+            ("foodInventory", inventory), ("pickUpAnimationClip", Clip(1f)));
         player.tag = "Player";
         player.SetActive(true);
         Frames(1);
@@ -144,13 +140,12 @@ public class InventoryTests : Scene
         Make("Icon", typeof(Image)).transform.SetParent(slot.transform);
         Make("Amount", typeof(TextMeshProUGUI)).transform.SetParent(slot.transform);
         slot.SetActive(true);
-        return slot.GetComponent<InventorySlot>().SetSerialized("inventory", inventory)
-            .SetSerialized("icon", slot.GetComponentInChildren<Image>(true))
-            .SetSerialized("amountText", slot.GetComponentInChildren<TextMeshProUGUI>(true));
+        return Set(slot.GetComponent<InventorySlot>(), ("inventory", inventory), ("icon", slot.GetComponentInChildren<Image>(true)),
+            ("amountText", slot.GetComponentInChildren<TextMeshProUGUI>(true)));
     }
 
-    static (bool, string) Shown(InventorySlot s) =>
-        (s.transform.GetChild(0).gameObject.activeSelf, s.GetComponentInChildren<TextMeshProUGUI>(true).text);
+    static (bool, string) Shown(InventorySlot slot) =>
+        (slot.transform.GetChild(0).gameObject.activeSelf, slot.GetComponentInChildren<TextMeshProUGUI>(true).text);
 
     [Fact]
     public void HudFollowsInventory()
@@ -158,20 +153,18 @@ public class InventoryTests : Scene
         inventory = Asset<Inventory>();
         var parent = Make("Items");
         var slots = new[] { Slot(parent), Slot(parent), Slot(parent) };
-        var display = Make("HUD", typeof(Display)).GetComponent<Display>()
-            .SetSerialized("useItem", inventory).SetSerialized("itemsParent", parent.transform);
         parent.SetActive(true);
-        display.gameObject.SetActive(true);
+        Obj<Display>(("useItem", inventory), ("itemsParent", parent.transform));
         Frames(1);
-        Item a = NewItem(), b = NewItem();
-        inventory.AddItem(a, 1);
-        inventory.AddItem(b, 3);
-        Assert.Same(b.Sprite, slots[1].GetComponentInChildren<Image>(true).sprite);
+        Item first = NewItem(), second = NewItem();
+        inventory.AddItem(first, 1);
+        inventory.AddItem(second, 3);
+        Assert.Same(second.Sprite, slots[1].GetComponentInChildren<Image>(true).sprite);
         Assert.Equal((true, "3"), Shown(slots[1]));
         slots[1].UseItem();
-        Assert.Equal((2, (true, "2")), (inventory.storage[b], Shown(slots[1])));
+        Assert.Equal((2, (true, "2")), (inventory.storage[second], Shown(slots[1])));
         slots[0].UseItem();
-        Assert.Equal((b, (true, "2")), (slots[0].Item, Shown(slots[0])));
+        Assert.Equal((second, (true, "2")), (slots[0].Item, Shown(slots[0])));
         Assert.Equal((false, true), (Shown(slots[1]).Item1, slots[1].IsEmpty));
         slots[0].UseItem();
         slots[0].UseItem();

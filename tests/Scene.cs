@@ -27,12 +27,26 @@ public abstract class Scene : IDisposable
         return go;
     }
 
-    protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
+    // Serialized fields set as a scene file sets them.
+    protected static T Set<T>(T target, params (string field, object value)[] fields)
     {
-        var asset = ScriptableObject.CreateInstance<T>();
-        foreach (var (field, value) in fields) asset.SetSerialized(field, value);
-        return asset;
+        foreach (var (field, value) in fields) target.SetSerialized(field, value);
+        return target;
     }
+
+    // A T added to the GameObject (else to a new one named after T), fields set, then activated.
+    protected static T Obj<T>(GameObject on, params (string field, object value)[] fields) where T : Component
+    {
+        var component = Set(on.AddComponent<T>(), fields);
+        on.SetActive(true);
+        return component;
+    }
+
+    protected static T Obj<T>(params (string field, object value)[] fields) where T : Component =>
+        Obj<T>(Make(typeof(T).Name), fields);
+
+    protected static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject =>
+        Set(ScriptableObject.CreateInstance<T>(), fields);
 
     protected static BoolVariable Bool(bool value = false) => Var<BoolVariable, BoolEvent, bool>(value);
     protected static IntVariable Int(int value = 0) => Var<IntVariable, IntEvent, int>(value);
@@ -62,12 +76,10 @@ public abstract class Scene : IDisposable
     protected static PlayerController Player(PlayerStateMachine state = null)
     {
         state = state ?? Asset<PlayerStateMachine>();
-        foreach (var f in typeof(PlayerStateMachine).GetFields())
-            if (f.FieldType == typeof(BoolVariable)) f.SetValue(state, Bool());
+        foreach (var field in typeof(PlayerStateMachine).GetFields())
+            if (field.FieldType == typeof(BoolVariable)) field.SetValue(state, Bool());
         state.canSprint.Value = true;
-        var camera = Make("Main Camera", typeof(Camera));
-        camera.tag = "MainCamera";
-        camera.SetActive(true);
+        Obj<Camera>(Make("Main Camera")).tag = "MainCamera";
         var ground = Make("Ground", typeof(BoxCollider));
         ground.layer = LayerMask.NameToLayer("Ground");
         ground.GetComponent<BoxCollider>().size = new Vector3(500, 1, 500);
@@ -87,15 +99,11 @@ public abstract class Scene : IDisposable
         feet.SetActive(true);
         spawn.transform.SetParent(player.transform);
         spawn.transform.localPosition = new Vector3(0, 1.5f, 0.5f);
-        var controller = player.GetComponent<PlayerController>()
-            .SetSerialized("playerState", state).SetSerialized("playerFeet", feet.GetComponent<SphereCollider>())
-            .SetSerialized("walkSpeed", 2f).SetSerialized("sprintSpeed", 5f).SetSerialized("turnSmoothTime", 0.1f)
-            .SetSerialized("speedSmoothTime", 0.1f).SetSerialized("airControlPercentage", 0.5f)
-            .SetSerialized("maxTerrainWalkAngle", 45f).SetSerialized("jumpForwardHeight", 1f)
-            .SetSerialized("jumpForwardDistance", 1f).SetSerialized("jumpStandingHeight", 1f)
-            .SetSerialized("fallMultiplier", 1f).SetSerialized("dodgeDistance", 2f).SetSerialized("bowAimWalkSpeed", 1f)
-            .SetSerialized("bowAimTurnSmoothTime", 5f).SetSerialized("bowAimWalkSpeedSmoothTime", 0.1f)
-            .SetSerialized("canFireAgainWaitTime", 0.5f);
+        var controller = Set(player.GetComponent<PlayerController>(), ("playerState", state),
+            ("playerFeet", feet.GetComponent<SphereCollider>()), ("walkSpeed", 2f), ("sprintSpeed", 5f), ("turnSmoothTime", 0.1f),
+            ("speedSmoothTime", 0.1f), ("airControlPercentage", 0.5f), ("maxTerrainWalkAngle", 45f), ("jumpForwardHeight", 1f),
+            ("jumpForwardDistance", 1f), ("jumpStandingHeight", 1f), ("fallMultiplier", 1f), ("dodgeDistance", 2f),
+            ("bowAimWalkSpeed", 1f), ("bowAimTurnSmoothTime", 5f), ("bowAimWalkSpeedSmoothTime", 0.1f), ("canFireAgainWaitTime", 0.5f));
         foreach (var clip in new[] { "standingJumpAnim", "runningJumpAnim", "dodgeAnim", "armWeaponAnim", "disarmWeaponAnim", "interactAnim", "pickUpAnim", "onHitAnim" })
             controller.SetSerialized(clip, Clip(1f));
         player.SetActive(true);

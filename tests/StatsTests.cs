@@ -1,18 +1,14 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityAtoms;
 using UnityEngine;
 using Xunit;
 
 public class StatsTests : Scene
 {
-    static T Stat<T>(GameObject go, FloatVariable value, float rate, params (string, object)[] fields) where T : Stats
-    {
-        var stat = go.AddComponent<T>().SetSerialized("maxStat", 10f).SetSerialized("rateOfChange", rate)
-            .SetSerialized("currentValue", value).SetSerialized("currentValue01", Float());
-        foreach (var (f, v) in fields) stat.SetSerialized(f, v);
-        go.SetActive(true);
-        return stat;
-    }
+    static T Stat<T>(GameObject on, FloatVariable value, float rate, params (string, object)[] fields) where T : Stats =>
+        Obj<T>(on, new (string, object)[] { ("maxStat", 10f), ("rateOfChange", rate), ("currentValue", value), ("currentValue01", Float()) }
+            .Concat(fields).ToArray());
 
     static List<float> Track(FloatVariable value)
     {
@@ -78,8 +74,7 @@ public class StatsTests : Scene
         var value = Float();
         var player = Make("Player", typeof(CapsuleCollider));
         Stat<PlayerWarmth>(player, value, -1);
-        var zone = Make("Fire", typeof(Warmth)).GetComponent<Warmth>().SetSerialized("objectRegen", 5f);
-        zone.gameObject.SetActive(true);
+        var zone = Obj<Warmth>(("objectRegen", 5f));
         var body = player.GetComponent<Collider>();
         Engine.Run(3.5f);
         zone.SendMessage("OnTriggerEnter", body);
@@ -105,8 +100,7 @@ public class StatsTests : Scene
         var key = Asset<KeyCodeContainer>(("keyboardKey", KeyCode.E));
         player.GetComponent<PlayerInputProvider>().SetSerialized("interactKeys", key);
         Stat<PlayerHunger>(player, value, -1, ("onFoodConsumed", Asset<FoodEvent>()));
-        var food = Make("Apple", typeof(SphereCollider), typeof(PlaytestFood)).GetComponent<PlaytestFood>().SetSerialized("nutritionalValue", 2f);
-        food.gameObject.SetActive(true);
+        var food = Obj<PlaytestFood>(Make("Apple", typeof(SphereCollider)), ("nutritionalValue", 2f));
         Engine.Run(5.5f);
         if (press) Input.Press(KeyCode.E);
         food.SendMessage("OnTriggerStay", player.GetComponent<Collider>());

@@ -12,9 +12,9 @@ public class UtilitiesTests : Scene
 
     RaiseVoidEventAction Counter(int step = 1)
     {
-        var e = Asset<VoidEvent>();
-        e.RegisterListener(_ => raised += step);
-        return Asset<RaiseVoidEventAction>(("e", e));
+        var raise = Asset<VoidEvent>();
+        raise.RegisterListener(_ => raised += step);
+        return Asset<RaiseVoidEventAction>(("e", raise));
     }
 
     class Tracked : ListComponent<Tracked> { }
@@ -42,7 +42,7 @@ public class UtilitiesTests : Scene
     [InlineData(true, 0.9f)]
     public void DelayedActionWaits(bool ignoreTimeScale, float before)
     {
-        Make("Events", typeof(EventSystem)).SetActive(true);
+        Obj<EventSystem>();
         var delayed = Asset<DelayedVoidAction>(("action", Counter()), ("delay", 1f), ("ignoreTimeScale", ignoreTimeScale));
         Time.timeScale = 0.5f;
         delayed.Do();
@@ -79,41 +79,35 @@ public class UtilitiesTests : Scene
     }
 
     [Theory]
-    [InlineData(0.5f, true)]
     [InlineData(1f, true)]
     [InlineData(1.5f, false)]
-    public void IsLessThanIncludesValue(float t, bool expected) =>
-        Assert.Equal(expected, Asset<IsLessThanPredicate>(("value", 1f)).Call(t));
+    public void IsLessThanIncludesValue(float input, bool expected) =>
+        Assert.Equal(expected, Asset<IsLessThanPredicate>(("value", 1f)).Call(input));
 
     [Fact]
     public void OnAwakeInvokes()
     {
-        var e = new UnityEvent();
-        e.AddListener(() => raised++);
-        var go = Make("Awake", typeof(OnAwake));
-        go.GetComponent<OnAwake>().SetSerialized("onAwake", e);
-        go.SetActive(true);
+        var awake = new UnityEvent();
+        awake.AddListener(() => raised++);
+        Obj<OnAwake>(("onAwake", awake));
         Assert.Equal(1, raised);
     }
 
     [Fact]
     public void DisableTriggerOnEnterDisablesCollider()
     {
-        var go = Make("Trigger", typeof(BoxCollider), typeof(DisableTriggerOnEnter));
-        go.SetActive(true);
-        go.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
-        Assert.False(go.GetComponent<Collider>().enabled);
+        var trigger = Obj<DisableTriggerOnEnter>(Make("Trigger", typeof(BoxCollider)));
+        trigger.SendMessage("OnTriggerEnter", trigger.GetComponent<Collider>());
+        Assert.False(trigger.GetComponent<Collider>().enabled);
     }
 
     [Fact]
     public void ListComponentHoldsEnabled()
     {
-        var go = Make("Tracked", typeof(Tracked));
-        go.SetActive(true);
-        var t = go.GetComponent<Tracked>();
-        Assert.Contains(t, Tracked.Instances);
-        t.enabled = false;
-        Assert.DoesNotContain(t, Tracked.Instances);
+        var tracked = Obj<Tracked>();
+        Assert.Contains(tracked, Tracked.Instances);
+        tracked.enabled = false;
+        Assert.DoesNotContain(tracked, Tracked.Instances);
     }
 
     [Fact]

@@ -51,7 +51,6 @@ namespace UnityEngine.InputSystem
     {
         public const float PressPoint = 0.5f;
 
-        public bool isPressed => value >= PressPoint;
     }
 
     public class KeyControl : ButtonControl
@@ -67,10 +66,6 @@ namespace UnityEngine.InputSystem
     }
 
     public class StickControl : Vector2Control
-    {
-    }
-
-    public class DpadControl : Vector2Control
     {
     }
 }

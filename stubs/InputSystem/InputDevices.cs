@@ -41,8 +41,7 @@ namespace UnityEngine.InputSystem
     {
         private static readonly string[] namedKeys =
         {
-            "space", "enter", "tab", "escape", "backspace", "leftShift", "rightShift", "leftCtrl", "rightCtrl",
-            "leftAlt", "rightAlt", "upArrow", "downArrow", "leftArrow", "rightArrow"
+            "space", "escape", "leftShift", "leftCtrl"
         };
 
         public static Keyboard current { get; private set; }
@@ -51,24 +50,15 @@ namespace UnityEngine.InputSystem
         {
             for (char c = 'a'; c <= 'z'; c++)
                 Add<KeyControl>(c.ToString());
-            for (char c = '0'; c <= '9'; c++)
-                Add<KeyControl>(c.ToString());
             foreach (var key in namedKeys)
                 Add<KeyControl>(key);
         }
 
-        public KeyControl aKey => (KeyControl)this["a"];
         public KeyControl cKey => (KeyControl)this["c"];
-        public KeyControl dKey => (KeyControl)this["d"];
         public KeyControl eKey => (KeyControl)this["e"];
-        public KeyControl mKey => (KeyControl)this["m"];
-        public KeyControl qKey => (KeyControl)this["q"];
         public KeyControl rKey => (KeyControl)this["r"];
-        public KeyControl sKey => (KeyControl)this["s"];
         public KeyControl wKey => (KeyControl)this["w"];
         public KeyControl spaceKey => (KeyControl)this["space"];
-        public KeyControl enterKey => (KeyControl)this["enter"];
-        public KeyControl tabKey => (KeyControl)this["tab"];
         public KeyControl escapeKey => (KeyControl)this["escape"];
         public KeyControl leftShiftKey => (KeyControl)this["leftShift"];
         public KeyControl leftCtrlKey => (KeyControl)this["leftCtrl"];
@@ -91,19 +81,13 @@ namespace UnityEngine.InputSystem
 
         public ButtonControl leftButton { get; }
         public ButtonControl rightButton { get; }
-        public ButtonControl middleButton { get; }
-        public Vector2Control position { get; }
         public Vector2Control delta { get; }   // the host sets it back to zero (Unity does each frame)
-        public Vector2Control scroll { get; }
 
         public Mouse()
         {
             leftButton = Add<ButtonControl>("leftButton");
             rightButton = Add<ButtonControl>("rightButton");
-            middleButton = Add<ButtonControl>("middleButton");
-            position = Add<Vector2Control>("position");
             delta = Add<Vector2Control>("delta");
-            scroll = Add<Vector2Control>("scroll");
         }
 
         public override void MakeCurrent()
@@ -124,37 +108,22 @@ namespace UnityEngine.InputSystem
 
         public StickControl leftStick { get; }
         public StickControl rightStick { get; }
-        public DpadControl dpad { get; }
         public ButtonControl buttonSouth { get; }
         public ButtonControl buttonEast { get; }
-        public ButtonControl buttonWest { get; }
-        public ButtonControl buttonNorth { get; }
         public ButtonControl leftShoulder { get; }
-        public ButtonControl rightShoulder { get; }
-        public ButtonControl leftTrigger { get; }
-        public ButtonControl rightTrigger { get; }
         public ButtonControl startButton { get; }
-        public ButtonControl selectButton { get; }
-        public ButtonControl leftStickButton { get; }
-        public ButtonControl rightStickButton { get; }
 
         public Gamepad()
         {
             leftStick = Add<StickControl>("leftStick");
             rightStick = Add<StickControl>("rightStick");
-            dpad = Add<DpadControl>("dpad");
             buttonSouth = Add<ButtonControl>("buttonSouth");
             buttonEast = Add<ButtonControl>("buttonEast");
-            buttonWest = Add<ButtonControl>("buttonWest");
-            buttonNorth = Add<ButtonControl>("buttonNorth");
             leftShoulder = Add<ButtonControl>("leftShoulder");
-            rightShoulder = Add<ButtonControl>("rightShoulder");
-            leftTrigger = Add<ButtonControl>("leftTrigger");
-            rightTrigger = Add<ButtonControl>("rightTrigger");
             startButton = Add<ButtonControl>("start");
-            selectButton = Add<ButtonControl>("select");
-            leftStickButton = Add<ButtonControl>("leftStickPress");
-            rightStickButton = Add<ButtonControl>("rightStickPress");
+            // Controls the actions are bound to by path alone
+            foreach (var control in new[] { "buttonWest", "buttonNorth", "leftTrigger", "rightTrigger", "select", "leftStickPress" })
+                Add<ButtonControl>(control);
         }
 
         public override void MakeCurrent()

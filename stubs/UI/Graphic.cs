@@ -15,21 +15,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        [SerializeField]
-        private Sprite m_Sprite;
-        [SerializeField]
-        private bool m_PreserveAspect;
-
-        public Sprite sprite
-        {
-            get => m_Sprite;
-            set => m_Sprite = value;
-        }
-
-        public bool preserveAspect
-        {
-            get => m_PreserveAspect;
-            set => m_PreserveAspect = value;
-        }
+        public Sprite sprite;
+        public bool preserveAspect;
     }
 }

@@ -12,33 +12,17 @@ namespace UnityEngine.UI
             Normal,
             Highlighted,
             Pressed,
-            Selected,
-            Disabled
+            Selected
         }
-
-        [SerializeField]
-        private bool m_Interactable = true;
 
         private bool isPointerInside;
         private bool hasSelection;
-
-        public bool interactable
-        {
-            get => m_Interactable;
-            set => m_Interactable = value;
-        }
-
-        public virtual bool IsInteractable() => m_Interactable;
 
         // What Unity would show (colour tint / sprite swap)
         public SelectionState currentSelectionState
         {
             get
             {
-                if (!IsInteractable())
-                {
-                    return SelectionState.Disabled;
-                }
                 if (hasSelection)
                 {
                     return SelectionState.Selected;
@@ -84,7 +68,7 @@ namespace UnityEngine.UI
 
         private void Press()
         {
-            if (isActiveAndEnabled && IsInteractable())
+            if (isActiveAndEnabled)
             {
                 m_OnClick.Invoke();
             }

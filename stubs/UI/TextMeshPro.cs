@@ -35,12 +35,6 @@ namespace TMPro
             set => m_text = value ?? "";
         }
 
-        public float fontSize
-        {
-            get => m_fontSize;
-            set => m_fontSize = value;
-        }
-
         public FontStyles fontStyle
         {
             get => m_fontStyle;

@@ -89,9 +89,14 @@ public class CombatTests : Scene
         var ai = Enemy(speed: 0, crouch: crouch);
         Frames(2);
         crouch.Value = true;
+        Engine.Run(1);
+        player.position = new Vector3(0, 0, 50);
+        Assert.InRange(Wait(() => ai.currentTask != Task.Following), 0.95f, 1.05f);
+        player.position = new Vector3(0, 0, 4);
+        Wait(() => ai.currentTask == Task.Following);
         Engine.Run(3);
         player.position = new Vector3(0, 0, 50);
-        Assert.InRange(Wait(() => ai.currentTask != Task.Following), 2f, 2.05f);
+        Assert.InRange(Wait(() => ai.currentTask != Task.Following), 0f, 0.02f);
     }
 
     [Theory]

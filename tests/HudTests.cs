@@ -54,8 +54,8 @@ public class HudTests : Scene
         var text = Obj<TextMeshProUGUI>();
         image.color = text.color = new Color(1, 1, 1, 0.2f);
         var hints = Asset<HintEvent>();
-        hints.RegisterListener(Obj<HintController>(("hintSprites", sprites), ("sprite", image), ("text", text),
-            ("opacity", AnimationCurve.Linear(0, 1, 1, 0))));
+        Obj<HintController>(("Event", hints), ("hintSprites", sprites), ("sprite", image), ("text", text),
+            ("opacity", AnimationCurve.Linear(0, 1, 1, 0)));
         hints.Raise(new HintInfo(type) { lifetime = 1 });
         Frames(1);
         True(text.text == type.ToString() && image.sprite == sprites[(int)type % 13] && image.enabled && text.enabled && image.color.a == 1);

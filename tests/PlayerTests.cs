@@ -49,6 +49,14 @@ public class PlayerTests : Scene
         Equal((speed != 5, speed != 5), (state.isSneaking.Value, Anim.GetBool("isCrouching")));
     }
 
+    [Fact]
+    public void JumpEndsSneak()
+    {
+        Tap(keyboard.cKey); Tap(keyboard.spaceKey);
+        True(Anim.GetBool("triggerStandingJump"));
+        False(state.isSneaking.Value || Anim.GetBool("isCrouching"));
+    }
+
     [Theory]
     [InlineData("StandingJump", 0, 0.45f, "StandingJump", 0, 4.43f)]
     [InlineData("StandingJump", 0, 0.45f, "CrouchingJump", 0, 4.43f)]

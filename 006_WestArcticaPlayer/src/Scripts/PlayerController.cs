@@ -380,6 +380,7 @@ public class PlayerController : MonoBehaviour, InputActionsAsset.IGameplayAction
         if (sneakToggled)
         {
             sneakToggled = !sneakToggled;
+            playerState.isSneaking.Value = sneakToggled;
             anim.SetBool(IsCrouching, sneakToggled);
         }
 

@@ -216,7 +216,7 @@ public class AI : MonoBehaviour
 
     private void UpdateFollowing()
     {
-        elapsedFollowTime = CheckSeen(1) ? 0f : elapsedFollowTime + Time.deltaTime;
+        elapsedFollowTime += Time.deltaTime;
 
         if (!CheckSeen(1) && elapsedFollowTime > attentionSpan)
         {

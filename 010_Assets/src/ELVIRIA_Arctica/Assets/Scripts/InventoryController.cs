@@ -432,17 +432,14 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
     //handels adding new items to the game object for each inventory cell / border
     public void addItemsToSlotInit()
     {
+        //if there are more items, we have to be able to switch through pages, where 16 = 4x4 is the amount of inventory cells as the size of the page
+        inventoryPageDown.SetActive(currentInventoryPage * 16 < currentInventory.storage.Count);
+
         //if there are no items able to add, make the inventory empty
         if (currentInventory.storage.Count == 0)
         {
             UnloadInventoryView();
             return;
-        }
-
-        //if there are more items, we have to be able to switch through pages, where 16 = 4x4 is the amount of inventory cells as the size of the page
-        if (currentInventory.storage.Count > 16)
-        {
-            inventoryPageDown.SetActive(true);
         }
 
         //precheck to find out if the amount of items from the inventory.storage.Count is bigger or equal to the next page ahead
@@ -493,7 +490,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
         }
 
         inventoryPageCount.GetComponent<TextMeshProUGUI>()
-            .SetText("Seite " + currentInventoryPage + " von " + (currentInventory.storage.Count / 16 + 1));
+            .SetText("Seite " + currentInventoryPage + " von " + ((currentInventory.storage.Count + 15) / 16));
     }
 
     //Action: opens views of food, equipment and questobjects (also known as everything over there) but from surroundings
@@ -560,7 +557,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
         }
 
         inventoryPageCount.GetComponent<TextMeshProUGUI>()
-            .SetText("Seite " + currentInventoryPage + " von " + (currentInventory.storage.Count / 16 + 1));
+            .SetText("Seite " + currentInventoryPage + " von " + ((currentInventory.storage.Count + 15) / 16));
 
         eventProxy.SetSelectedGameObject(inventoryPageDown);
     }
@@ -613,7 +610,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
         }
 
         inventoryPageCount.GetComponent<TextMeshProUGUI>()
-            .SetText( "Seite " + currentInventoryPage + " von " + (currentInventory.storage.Count / 16 + 1));
+            .SetText( "Seite " + currentInventoryPage + " von " + ((currentInventory.storage.Count + 15) / 16));
         inventoryPageDown.SetActive(currentInventoryPage * 16 < currentInventory.storage.Count);
         eventProxy.SetSelectedGameObject(inventoryPageUp);
         

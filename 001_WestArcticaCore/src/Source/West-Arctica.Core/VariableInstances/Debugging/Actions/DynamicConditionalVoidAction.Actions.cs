@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Core
 {
-    [CreateAssetMenu(menuName = "Unity Atoms/Bool/Dynamic Conditional Void Action")]
     public partial class DynamicConditionalVoidAction
     {
         // Done when the value is true, else elseAction

@@ -21,6 +21,19 @@ namespace UI.Hints
         [SerializeField]
         private AnimationCurve opacity;
 
+        [SerializeField]
+        private HintEvent Event;
+
+        private void OnEnable()
+        {
+            Event.RegisterListener(this);
+        }
+
+        private void OnDisable()
+        {
+            Event.UnregisterListener(this);
+        }
+
         private Color Color
         {
             get => text.color;

@@ -39,7 +39,8 @@ public class CombatTests : Scene
         Frames(1);
         Assert.Equal(Task.Moving, ai.currentTask);
         Assert.True(anim.GetBool("isMoving"));
-        Assert.True(ai.GetComponent<NavMeshAgent>().destination.magnitude <= 5);
+        var spot = ai.GetComponent<NavMeshAgent>().destination;
+        Assert.True(spot.magnitude <= 5 && spot.y == 0);
         Wait(() => ai.currentTask != Task.Moving);
         Assert.True(anim.GetBool("isIdle"));
         Assert.InRange(Wait(() => ai.currentTask != Task.Looking), 2f, 2.05f);

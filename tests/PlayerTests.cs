@@ -34,10 +34,12 @@ public class PlayerTests : Scene
     [InlineData(1, true, true, 5)]
     [InlineData(0.7f, true, true, 1.4f)]
     [InlineData(1, true, false, 2)]
-    public void Move(float stick, bool sprint, bool canSprint, float speed)
+    [InlineData(1, false, true, 1, 0.5f)]
+    public void Move(float stick, bool sprint, bool canSprint, float speed, float timeScale = 1)
     {
         Tap(keyboard.cKey); True(state.isSneaking.Value && Anim.GetBool("isCrouching"));
         state.canSprint.Value = canSprint;
+        Asset<Utilities.TimeScaleAction>(("timeScale", timeScale)).Do();
         Camera.main.transform.eulerAngles = Vector3.up * 90;
         if (sprint) Press(pad.leftShoulder);
         InputSystem.Set(pad.leftStick, new Vector2(0, stick)); Run(1);

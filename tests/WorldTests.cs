@@ -37,7 +37,7 @@ public class WorldTests : Scene
     {
         var near = Chunk("Near", 0);
         var coordinator = Coordinator(near, Chunk("Far", 100));
-        Frames(1);
+        Frames(2);
         Assert.True(Loaded("Always") && Loaded("Near") && !Loaded("Far"));
         Assert.Equal(2, coordinator.transform.childCount);
         var box = coordinator.transform.GetChild(1).GetComponent<BoxCollider>();
@@ -53,7 +53,7 @@ public class WorldTests : Scene
     public void StartLoadsChunksMeetingTheBox(float x, bool loaded)
     {
         Coordinator(Chunk("Edge", x));
-        Frames(1);
+        Frames(2);
         Assert.Equal(loaded, Loaded("Edge"));
     }
 
@@ -124,6 +124,8 @@ public class WorldTests : Scene
     public void LoadSceneOnAwakeLoads()
     {
         Obj<LoadSceneOnAwake>(("scene", "Level"), ("mode", Mode.Additive));
+        Assert.False(Loaded("Level"));
+        Frames(1);
         Assert.True(Loaded("Level"));
         Assert.True(Loaded("Main"));
     }

@@ -16,19 +16,15 @@ namespace UnityEngine
         public AudioSource source;
         public AudioClip clip;
         public float volume;
-        public bool oneShot;
     }
 
     public class AudioSource : Behaviour
     {
         // Every sound any source played, in order (cleared by Engine.Reset).
         public static readonly List<PlayedSound> log = new List<PlayedSound>();
-        RuntimeState<List<PlayedSound>> playedState;
 
         public AudioClip clip;
         public AudioMixerGroup outputAudioMixerGroup;
-        public float pitch = 1f;
-        public bool loop;
         public bool playOnAwake = true;
         public float spatialBlend, dopplerLevel = 1f, spread, maxDistance = 500f;
         float vol = 1f;
@@ -38,29 +34,23 @@ namespace UnityEngine
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
         public bool isPlaying { get; private set; }
 
-        // What this source played, in order.
-        public List<PlayedSound> played => RuntimeState<List<PlayedSound>>.For(ref playedState, this);
-
         public void Play()
         {
-            Record(clip, volume, false);
+            Record(clip, volume);
             isPlaying = clip != null;
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
-            Record(clip, volume * volumeScale, true);
+            Record(clip, volume * volumeScale);
             isPlaying |= clip != null;
         }
 
         public void Stop() => isPlaying = false;
 
-        void Record(AudioClip c, float v, bool oneShot)
+        void Record(AudioClip c, float v)
         {
-            if (c == null) return;
-            var s = new PlayedSound { source = this, clip = c, volume = v, oneShot = oneShot };
-            played.Add(s);
-            log.Add(s);
+            if (c != null) log.Add(new PlayedSound { source = this, clip = c, volume = v });
         }
 
         // As in Unity, an enabled source with playOnAwake plays its clip, and stops when disabled.
@@ -92,16 +82,11 @@ namespace UnityEngine.Audio
 
     public class AudioMixerSnapshot : Object
     {
-        // The snapshot last transitioned to, and its transition time (cleared by Engine.Reset).
+        // The snapshot last transitioned to (cleared by Engine.Reset).
         public static AudioMixerSnapshot last;
-        public static float lastTimeToReach;
 
         static AudioMixerSnapshot() => Engine.ResetStatics += () => last = null;
 
-        public void TransitionTo(float timeToReach)
-        {
-            last = this;
-            lastTimeToReach = timeToReach;
-        }
+        public void TransitionTo(float timeToReach) => last = this;
     }
 }

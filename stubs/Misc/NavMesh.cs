@@ -1,8 +1,9 @@
-// Stand-in for UnityEngine.AI on a flat, open world: SamplePosition answers the point itself, paths are
-// straight lines, and a NavMeshAgent walks its transform toward its destination at speed each frame.
+// Stand-in for UnityEngine.AI on a flat, open world whose walkable ground is the plane y = 0:
+// SamplePosition answers the point on the ground below or above, paths are straight lines, and a
+// NavMeshAgent walks its transform toward its destination at speed each frame.
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+    public enum NavMeshPathStatus { PathComplete, PathInvalid }
 
     public struct NavMeshHit
     {
@@ -19,15 +20,14 @@ namespace UnityEngine.AI
     {
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition };
-            return true;
+            hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0, sourcePosition.z) };
+            return Mathf.Abs(sourcePosition.y) <= maxDistance;
         }
     }
 
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public bool isStopped;
         RuntimeState<NavMeshPath> pathState;
         NavMeshPath current => RuntimeState<NavMeshPath>.For(ref pathState, this);
 
@@ -57,7 +57,7 @@ namespace UnityEngine.AI
         void Update()
         {
             velocity = Vector3.zero;
-            if (isStopped || !hasPath || Time.deltaTime <= 0f) return;
+            if (!hasPath || Time.deltaTime <= 0f) return;
             var to = destination - transform.position;
             var step = speed * Time.deltaTime;
             var move = to.magnitude <= step ? to : to.normalized * step;

@@ -5,28 +5,42 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // Inside FixedUpdate, time and deltaTime are those of the fixed step being run.
     public static class Time
     {
-        public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
+        static float frameTime, frameDeltaTime, fixedTime, unstepped;
+        static bool inFixedStep;
+        public static float time => inFixedStep ? fixedTime : frameTime;
+        public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDeltaTime;
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
-            deltaTime = dt * timeScale;
-            time += deltaTime;
+            frameDeltaTime = dt * timeScale;
+            frameTime += frameDeltaTime;
+            unstepped += frameDeltaTime;
             frameCount++;
+        }
+
+        // Takes the next fixed step if a whole one of game time is left unstepped (a little slack for
+        // rounding); false once the fixed steps have caught up with the frame.
+        internal static bool NextFixedStep()
+        {
+            inFixedStep = fixedDeltaTime > 0 && unstepped > fixedDeltaTime - 1e-5f;
+            if (!inFixedStep) return false;
+            unstepped -= fixedDeltaTime;
+            fixedTime += fixedDeltaTime;
+            return true;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
+            frameTime = frameDeltaTime = fixedTime = unstepped = unscaledTime = 0;
+            inFixedStep = false;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
             frameCount = 0;
@@ -71,7 +85,7 @@ namespace UnityEngine
         }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+    public enum EventType { MouseDown, MouseUp, KeyDown, KeyUp, Repaint }
 
     public class Event
     {
@@ -87,7 +101,7 @@ namespace UnityEngine
         public static void Queue(Event e) => queue.Add(e);
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -98,7 +112,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool quitRequested;
-        public static bool isPlaying => true;
         public static string persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "West Arctica");
         public static void Quit() => quitRequested = true;
     }
@@ -177,13 +190,6 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
-    public class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public abstract class PropertyAttribute : Attribute { }
@@ -198,7 +204,6 @@ namespace UnityEngine
     public class CreateAssetMenuAttribute : Attribute
     {
         public string fileName, menuName;
-        public int order;
     }
 }
 

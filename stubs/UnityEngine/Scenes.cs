@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement: which scenes are loaded, loading and unloading by name
-// (the scenes themselves are engine files and hold nothing here), async operations that complete on
-// a later frame, and moving GameObjects between scenes.
+// (the scenes themselves are engine files and hold nothing here), and moving GameObjects between
+// scenes. Every load and unload, LoadScene's too, takes effect on a later frame than the one asking.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,14 +10,15 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0f;
         public event Action<AsyncOperation> completed;
 
         internal AsyncOperation(Action work)
         {
+            var asked = Time.frameCount;
             Action finish = null;
             finish = () =>
             {
+                if (Time.frameCount == asked) return;
                 Engine.Ticked -= finish;
                 work();
                 isDone = true;
@@ -36,10 +37,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public bool isLoaded => SceneManager.loaded.Contains(name);
-        public static bool operator ==(Scene a, Scene b) => a.name == b.name;
-        public static bool operator !=(Scene a, Scene b) => a.name != b.name;
-        public override bool Equals(object o) => o is Scene s && s == this;
-        public override int GetHashCode() => name?.GetHashCode() ?? 0;
     }
 
     public static class SceneManager
@@ -50,7 +47,12 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = active };
         public static Scene GetSceneByName(string name) => loaded.Contains(name) ? new Scene { name = name } : default;
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, mode);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) =>
+            new AsyncOperation(() => Load(sceneName, mode));
+
+        static void Load(string sceneName, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single)
             {
@@ -60,11 +62,7 @@ namespace UnityEngine.SceneManagement
             loaded.Add(sceneName);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) =>
-            new AsyncOperation(() => LoadScene(sceneName, mode));
-
         public static AsyncOperation UnloadSceneAsync(string sceneName) => new AsyncOperation(() => Unload(sceneName));
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene) => go.scene = scene;
 

@@ -195,6 +195,7 @@ public class PlayerTests : Scene
         Frames(1);
         InputSystem.Set(mouse.delta, new Vector2(2, -1)); Frames(1);
         Equal(-0.2f, freeLook.m_YAxis.m_InputAxisValue, 3);
+        Frames(1); Equal(0, freeLook.m_YAxis.m_InputAxisValue);
         InputSystem.Set(mouse.delta, Vector2.zero); InputSystem.Set(pad.rightStick, Vector2.right); Frames(1);
         Equal(3, freeLook.m_XAxis.m_InputAxisValue);
         InputSystem.Set(pad.rightStick, Vector2.zero); input.CameraActionWhenDead(true);

@@ -1,71 +1,33 @@
-// Stand-in for the Input System's controls (InputControl, AxisControl, ButtonControl, KeyControl, Vector2Control, StickControl): a named value on a device.
+// Stand-in for the Input System's controls (InputControl, ButtonControl, Vector2Control): a value on a device.
 using System;
 
 namespace UnityEngine.InputSystem
 {
     public abstract class InputControl
     {
-        public string name { get; private set; }
-        public InputDevice device { get; private set; }
-        public string path => "/" + device.name + "/" + name;
+        internal InputDevice device;
+        internal string path;   // as a binding names it: "<Layout>/name"
 
-        internal void Setup(InputDevice owner, string controlName)
-        {
-            device = owner;
-            name = controlName;
-        }
+        internal abstract float Magnitude { get; }
+        internal abstract object Value { get; }
 
-        public abstract float EvaluateMagnitude();
-        public abstract object ReadValueAsObject();
-
-        public override string ToString()
-        {
-            return path;
-        }
+        internal bool BoundBy(string bindingPath) => string.Equals(path, bindingPath, StringComparison.OrdinalIgnoreCase);
     }
 
     public abstract class InputControl<TValue> : InputControl where TValue : struct
     {
         internal TValue value;
-
-        public TValue ReadValue()
-        {
-            return value;
-        }
-
-        public override object ReadValueAsObject()
-        {
-            return value;
-        }
+        internal override object Value => value;
     }
 
-    public class AxisControl : InputControl<float>
+    public class ButtonControl : InputControl<float>
     {
-        public override float EvaluateMagnitude()
-        {
-            return Math.Abs(value);
-        }
-    }
-
-    public class ButtonControl : AxisControl
-    {
-        public const float PressPoint = 0.5f;
-
-    }
-
-    public class KeyControl : ButtonControl
-    {
+        internal const float PressPoint = 0.5f;
+        internal override float Magnitude => Math.Abs(value);
     }
 
     public class Vector2Control : InputControl<Vector2>
     {
-        public override float EvaluateMagnitude()
-        {
-            return value.magnitude;
-        }
-    }
-
-    public class StickControl : Vector2Control
-    {
+        internal override float Magnitude => value.magnitude;
     }
 }

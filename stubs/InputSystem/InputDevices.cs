@@ -1,87 +1,56 @@
-// Stand-in for the Input System's devices (InputDevice, Keyboard, Mouse, Gamepad): their controls by name, and `current`.
-using System;
+// Stand-in for the Input System's devices (InputDevice, Keyboard, Mouse, Gamepad): the controls the host sets, and `current`.
 using System.Collections.Generic;
 
 namespace UnityEngine.InputSystem
 {
     public abstract class InputDevice
     {
-        private readonly List<InputControl> controls = new List<InputControl>();
-
-        public string name { get; internal set; }
-        public string layout => GetType().Name;
-        public IReadOnlyList<InputControl> allControls => controls;
-        public bool added { get; internal set; }
+        internal readonly List<InputControl> controls = new List<InputControl>();
         internal long lastUsed;
 
-        public InputControl this[string controlName]
+        internal T Add<T>(string name) where T : InputControl, new()
         {
-            get
-            {
-                var control = controls.Find(c => string.Equals(c.name, controlName, StringComparison.OrdinalIgnoreCase));
-                if (control == null)
-                    throw new KeyNotFoundException($"Cannot find control '{controlName}' on device '{name}'");
-                return control;
-            }
-        }
-
-        protected T Add<T>(string controlName) where T : InputControl, new()
-        {
-            var control = new T();
-            control.Setup(this, controlName);
+            var control = new T { device = this, path = "<" + GetType().Name + ">/" + name };
             controls.Add(control);
             return control;
         }
-
-        public abstract void MakeCurrent();
-        internal abstract void OnRemoved();
     }
 
     public class Keyboard : InputDevice
     {
-        private static readonly string[] namedKeys =
-        {
-            "space", "escape", "leftShift", "leftCtrl"
-        };
+        public static Keyboard current => InputSystem.GetDevice<Keyboard>();
 
-        public static Keyboard current { get; private set; }
+        public ButtonControl cKey { get; }
+        public ButtonControl eKey { get; }
+        public ButtonControl rKey { get; }
+        public ButtonControl wKey { get; }
+        public ButtonControl spaceKey { get; }
+        public ButtonControl escapeKey { get; }
+        public ButtonControl leftShiftKey { get; }
+        public ButtonControl leftCtrlKey { get; }
 
         public Keyboard()
         {
-            for (char c = 'a'; c <= 'z'; c++)
-                Add<KeyControl>(c.ToString());
-            foreach (var key in namedKeys)
-                Add<KeyControl>(key);
-        }
-
-        public KeyControl cKey => (KeyControl)this["c"];
-        public KeyControl eKey => (KeyControl)this["e"];
-        public KeyControl rKey => (KeyControl)this["r"];
-        public KeyControl wKey => (KeyControl)this["w"];
-        public KeyControl spaceKey => (KeyControl)this["space"];
-        public KeyControl escapeKey => (KeyControl)this["escape"];
-        public KeyControl leftShiftKey => (KeyControl)this["leftShift"];
-        public KeyControl leftCtrlKey => (KeyControl)this["leftCtrl"];
-
-        public override void MakeCurrent()
-        {
-            current = this;
-        }
-
-        internal override void OnRemoved()
-        {
-            if (current == this)
-                current = InputSystem.GetDevice<Keyboard>();
+            cKey = Add<ButtonControl>("c");
+            eKey = Add<ButtonControl>("e");
+            rKey = Add<ButtonControl>("r");
+            wKey = Add<ButtonControl>("w");
+            spaceKey = Add<ButtonControl>("space");
+            escapeKey = Add<ButtonControl>("escape");
+            leftShiftKey = Add<ButtonControl>("leftShift");
+            leftCtrlKey = Add<ButtonControl>("leftCtrl");
         }
     }
 
     public class Mouse : InputDevice
     {
-        public static Mouse current { get; private set; }
+        private int movedFor;   // the frame the host's latest move is meant for
+
+        public static Mouse current => InputSystem.GetDevice<Mouse>();
 
         public ButtonControl leftButton { get; }
         public ButtonControl rightButton { get; }
-        public Vector2Control delta { get; }   // the host sets it back to zero (Unity does each frame)
+        public Vector2Control delta { get; }   // a move lasts one frame
 
         public Mouse()
         {
@@ -90,24 +59,30 @@ namespace UnityEngine.InputSystem
             delta = Add<Vector2Control>("delta");
         }
 
-        public override void MakeCurrent()
+        // The host moved the mouse for the coming frame: after the Update of the frame after it, the delta is zero again unless moved again.
+        internal void Moved()
         {
-            current = this;
+            movedFor = Time.frameCount + 1;
+            Engine.Ticked -= Settle;
+            Engine.Ticked += Settle;
         }
 
-        internal override void OnRemoved()
+        private void Settle()
         {
-            if (current == this)
-                current = InputSystem.GetDevice<Mouse>();
+            if (Time.frameCount <= movedFor)
+                return;
+            Engine.Ticked -= Settle;
+            delta.value = Vector2.zero;
+            InputSystem.Changed(delta);
         }
     }
 
     public class Gamepad : InputDevice
     {
-        public static Gamepad current { get; private set; }
+        public static Gamepad current => InputSystem.GetDevice<Gamepad>();
 
-        public StickControl leftStick { get; }
-        public StickControl rightStick { get; }
+        public Vector2Control leftStick { get; }
+        public Vector2Control rightStick { get; }
         public ButtonControl buttonSouth { get; }
         public ButtonControl buttonEast { get; }
         public ButtonControl leftShoulder { get; }
@@ -115,26 +90,12 @@ namespace UnityEngine.InputSystem
 
         public Gamepad()
         {
-            leftStick = Add<StickControl>("leftStick");
-            rightStick = Add<StickControl>("rightStick");
+            leftStick = Add<Vector2Control>("leftStick");
+            rightStick = Add<Vector2Control>("rightStick");
             buttonSouth = Add<ButtonControl>("buttonSouth");
             buttonEast = Add<ButtonControl>("buttonEast");
             leftShoulder = Add<ButtonControl>("leftShoulder");
             startButton = Add<ButtonControl>("start");
-            // Controls the actions are bound to by path alone
-            foreach (var control in new[] { "buttonWest", "buttonNorth", "leftTrigger", "rightTrigger", "select", "leftStickPress" })
-                Add<ButtonControl>(control);
-        }
-
-        public override void MakeCurrent()
-        {
-            current = this;
-        }
-
-        internal override void OnRemoved()
-        {
-            if (current == this)
-                current = InputSystem.GetDevice<Gamepad>();
         }
     }
 }

@@ -10,29 +10,20 @@ namespace UnityEngine.EventSystems
             this.eventSystem = eventSystem;
         }
 
-        public GameObject selectedObject
-        {
-            get => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
-            set => eventSystem.SetSelectedGameObject(value, this);
-        }
+        // The object the event system has selected now
+        public GameObject selectedObject => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public const int MousePointerId = -1;
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public int pointerId = MousePointerId;
-        public Vector2 position;
-        public GameObject pointerEnter;
     }
 
+    // One object found under the pointer
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public Vector2 screenPosition;
     }
 }

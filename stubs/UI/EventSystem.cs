@@ -12,50 +12,24 @@ namespace UnityEngine.EventSystems
             Engine.ResetStatics += () => systems.Clear();
         }
 
-        public static EventSystem current
-        {
-            get => systems.Count > 0 ? systems[0] : null;
-            set
-            {
-                if (systems.Remove(value))
-                {
-                    systems.Insert(0, value);
-                }
-            }
-        }
+        // The first enabled system
+        public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
         public bool sendNavigationEvents = true;
         public int pixelDragThreshold = 10;
         public GameObject firstSelectedGameObject;
 
         private readonly List<BaseInputModule> modules = new List<BaseInputModule>();
-        private GameObject currentSelected;
-        private GameObject lastSelected;
-        private bool selectionGuard;
-        private bool hasFocus = true;
+        private GameObject hovered;
 
-        // The UI object under the pointer; the host moves it with SetPointerOver
-        public GameObject pointerOverGameObject { get; private set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        // No longer kept by the engine: always null
+        public GameObject lastSelectedGameObject => null;
+        public bool isFocused { get; private set; } = true;
+        // True while a selection change is sending its events
+        public bool alreadySelecting { get; private set; }
 
-        public GameObject currentSelectedGameObject => currentSelected;
-        public GameObject lastSelectedGameObject => lastSelected;
-        public bool isFocused => hasFocus;
-        public bool alreadySelecting => selectionGuard;
-
-        public BaseInputModule currentInputModule
-        {
-            get
-            {
-                foreach (var module in modules)
-                {
-                    if (module != null && module.isActiveAndEnabled)
-                    {
-                        return module;
-                    }
-                }
-                return null;
-            }
-        }
+        public BaseInputModule currentInputModule => modules.Find(m => m != null && m.isActiveAndEnabled);
 
         public void UpdateModules()
         {
@@ -67,38 +41,35 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
-            if (selectionGuard)
+            if (alreadySelecting)
             {
-                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
+                Debug.LogError("Cannot select " + selected + ": a selection change is still in progress.");
                 return;
             }
-            selectionGuard = true;
-            if (selected == currentSelected)
+            if (selected == currentSelectedGameObject)
             {
-                selectionGuard = false;
                 return;
             }
-            ExecuteEvents.Execute(currentSelected, pointer, ExecuteEvents.deselectHandler);
-            lastSelected = currentSelected;
-            currentSelected = selected;
-            ExecuteEvents.Execute(currentSelected, pointer, ExecuteEvents.selectHandler);
-            selectionGuard = false;
+            alreadySelecting = true;
+            ExecuteEvents.Execute(currentSelectedGameObject, pointer, ExecuteEvents.deselectHandler);
+            currentSelectedGameObject = selected;
+            ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
+            alreadySelecting = false;
         }
 
         // Host: the pointer moves onto target (null: off the UI); exit goes up the old hierarchy, enter up the new one
         public void SetPointerOver(GameObject target)
         {
-            if (target == pointerOverGameObject)
+            if (target == hovered)
             {
                 return;
             }
             var data = new PointerEventData(this);
-            for (var t = pointerOverGameObject != null ? pointerOverGameObject.transform : null; t != null; t = t.parent)
+            for (var t = hovered != null ? hovered.transform : null; t != null; t = t.parent)
             {
                 ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
             }
-            pointerOverGameObject = target;
-            data.pointerEnter = target;
+            hovered = target;
             for (var t = target != null ? target.transform : null; t != null; t = t.parent)
             {
                 ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
@@ -108,39 +79,34 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            if (pointerOverGameObject != null && pointerOverGameObject.activeInHierarchy)
+            if (IsPointerOverGameObject())
             {
-                raycastResults.Add(new RaycastResult { gameObject = pointerOverGameObject, screenPosition = eventData.position });
+                raycastResults.Add(new RaycastResult { gameObject = hovered });
             }
         }
 
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(PointerEventData.MousePointerId);
+        public bool IsPointerOverGameObject() => hovered != null && hovered.activeInHierarchy;
 
-        public bool IsPointerOverGameObject(int pointerId) => pointerOverGameObject != null && pointerOverGameObject.activeInHierarchy;
+        // One pointer here: the id makes no difference
+        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
 
-        protected virtual void OnEnable()
+        private void OnEnable()
         {
             systems.Add(this);
             UpdateModules();
         }
 
-        protected virtual void OnDisable()
-        {
-            systems.Remove(this);
-        }
+        private void OnDisable() => systems.Remove(this);
 
-        protected virtual void Start()
+        private void Start()
         {
-            if (currentSelected == null && firstSelectedGameObject != null)
+            if (currentSelectedGameObject == null && firstSelectedGameObject != null)
             {
                 SetSelectedGameObject(firstSelectedGameObject);
             }
         }
 
-        protected virtual void OnApplicationFocus(bool focus)
-        {
-            hasFocus = focus;
-        }
+        private void OnApplicationFocus(bool focus) => isFocused = focus;
     }
 
     // The input module that feeds the system; the host may add one and call UpdateModules

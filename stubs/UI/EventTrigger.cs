@@ -5,19 +5,15 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
+    // The kinds of event an entry can answer (those the game wires up)
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
-        PointerClick = 4,
-        Select = 9,
-        Deselect = 10,
-        Submit = 15,
-        Cancel = 16
+        Select,
+        Submit,
+        Cancel
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler,
-        ISelectHandler, IDeselectHandler, ISubmitHandler, ICancelHandler
+    public class EventTrigger : MonoBehaviour, ISelectHandler, ISubmitHandler, ICancelHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -25,20 +21,14 @@ namespace UnityEngine.EventSystems
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
-        [SerializeField]
-        private List<Entry> m_Delegates;
+        public List<Entry> triggers = new List<Entry>();
 
-        public List<Entry> triggers
-        {
-            get => m_Delegates ??= new List<Entry>();
-            set => m_Delegates = value;
-        }
-
-        private void Execute(EventTriggerType id, BaseEventData eventData)
+        // Runs every entry of the given kind; a copy, so callbacks may change the list
+        private void Run(EventTriggerType id, BaseEventData eventData)
         {
             foreach (var entry in triggers.ToArray())
             {
@@ -49,12 +39,8 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
-        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
-        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
-        public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
-        public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
-        public virtual void OnSubmit(BaseEventData eventData) => Execute(EventTriggerType.Submit, eventData);
-        public virtual void OnCancel(BaseEventData eventData) => Execute(EventTriggerType.Cancel, eventData);
+        public virtual void OnSelect(BaseEventData eventData) => Run(EventTriggerType.Select, eventData);
+        public virtual void OnSubmit(BaseEventData eventData) => Run(EventTriggerType.Submit, eventData);
+        public virtual void OnCancel(BaseEventData eventData) => Run(EventTriggerType.Cancel, eventData);
     }
 }

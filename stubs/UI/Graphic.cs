@@ -3,14 +3,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        [SerializeField]
-        private Color m_Color = Color.white;
-
-        public virtual Color color
-        {
-            get => m_Color;
-            set => m_Color = value;
-        }
+        public Color color = Color.white;
     }
 
     public class Image : Graphic

@@ -11,66 +11,35 @@ namespace UnityEngine.UI
         {
             Normal,
             Highlighted,
-            Pressed,
             Selected
         }
 
-        private bool isPointerInside;
-        private bool hasSelection;
+        private bool pointerInside;
+        private bool selected;
 
-        // What Unity would show (colour tint / sprite swap)
-        public SelectionState currentSelectionState
-        {
-            get
-            {
-                if (hasSelection)
-                {
-                    return SelectionState.Selected;
-                }
-                return isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
-            }
-        }
+        // How it would look: selection wins over the pointer being over it
+        public SelectionState currentSelectionState =>
+            selected ? SelectionState.Selected : pointerInside ? SelectionState.Highlighted : SelectionState.Normal;
 
-        public virtual void Select()
-        {
-            if (EventSystem.current == null || EventSystem.current.alreadySelecting)
-            {
-                return;
-            }
-            EventSystem.current.SetSelectedGameObject(gameObject);
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) => isPointerInside = true;
-        public virtual void OnPointerExit(PointerEventData eventData) => isPointerInside = false;
-        public virtual void OnSelect(BaseEventData eventData) => hasSelection = true;
-        public virtual void OnDeselect(BaseEventData eventData) => hasSelection = false;
-
-        protected virtual void OnDisable()
-        {
-            isPointerInside = false;
-            hasSelection = false;
-        }
+        public virtual void OnPointerEnter(PointerEventData eventData) => pointerInside = true;
+        public virtual void OnPointerExit(PointerEventData eventData) => pointerInside = false;
+        public virtual void OnSelect(BaseEventData eventData) => selected = true;
+        public virtual void OnDeselect(BaseEventData eventData) => selected = false;
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, ISubmitHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField]
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
-
+        // A click or a submit runs onClick while the button is active and enabled
         private void Press()
         {
             if (isActiveAndEnabled)
             {
-                m_OnClick.Invoke();
+                onClick.Invoke();
             }
         }
 

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace UnityAtoms
 {
+    // What a VoidEvent carries: nothing
     public struct Void
     {
     }
@@ -47,11 +48,6 @@ namespace UnityAtoms
         {
             actions.Add(action);
         }
-
-        public void UnregisterListener(Action<T> action)
-        {
-            actions.Remove(action);
-        }
     }
 
     public class VoidEvent : GameEvent<Void>
@@ -80,14 +76,13 @@ namespace UnityAtoms
             set => SetValue(value);
         }
 
-        public bool SetValue(T newValue)
+        public void SetValue(T newValue)
         {
             if (EqualityComparer<T>.Default.Equals(value, newValue))
-                return false;
+                return;
             value = newValue;
             if (Changed != null)
                 Changed.Raise(value);
-            return true;
         }
     }
 
@@ -97,47 +92,27 @@ namespace UnityAtoms
     public class GameObjectVariable : ScriptableObjectVariable<GameObject, GameObjectEvent> { }
     public class Vector3Variable : ScriptableObjectVariable<Vector3, Vector3Event> { }
 
-    // A constant or a variable, as chosen in the inspector.
+    // An int set in the inspector (the scripts use only the constant form).
     [Serializable]
     public class IntReference
     {
-        public bool UseConstant = true;
-        public int ConstantValue;
-        public IntVariable Variable;
-
-        public IntReference()
-        {
-        }
-
         public IntReference(int value)
         {
-            ConstantValue = value;
+            Value = value;
         }
 
-        public int Value => UseConstant ? ConstantValue : Variable.Value;
+        public int Value { get; }
 
         public static implicit operator int(IntReference reference) => reference.Value;
     }
 
-    public abstract class VoidAction : ScriptableObject
-    {
-        public abstract void Do();
-    }
+    // Action assets: the game's subclasses say what Do does.
+    public abstract class VoidAction : ScriptableObject { public abstract void Do(); }
+    public abstract class BoolAction : ScriptableObject { public abstract void Do(bool value); }
+    public abstract class FloatAction : ScriptableObject { public abstract void Do(float value); }
 
-    public abstract class GameAction<T1> : ScriptableObject
-    {
-        public abstract void Do(T1 t1);
-    }
-
-    public abstract class BoolAction : GameAction<bool> { }
-    public abstract class FloatAction : GameAction<float> { }
-
-    public abstract class GameFunction<R, T1> : ScriptableObject
-    {
-        public abstract R Call(T1 t1);
-    }
-
-    public abstract class BoolFloatFunction : GameFunction<bool, float> { }
+    // A function asset from float to bool (a predicate).
+    public abstract class BoolFloatFunction : ScriptableObject { public abstract bool Call(float t1); }
 
     // A list asset; Add raises Added with the new item.
     public abstract class ScriptableObjectList<T, E> : ScriptableObject where E : GameEvent<T>

@@ -59,19 +59,19 @@ namespace UnityEngine.InputSystem
             delta = Add<Vector2Control>("delta");
         }
 
-        // The host moved the mouse for the coming frame: after the Update of the frame after it, the delta is zero again unless moved again.
+        // The host moved the mouse for the coming frame: as the frame after it starts, the delta is zero again unless moved again.
         internal void Moved()
         {
             movedFor = Time.frameCount + 1;
-            Engine.Ticked -= Settle;
-            Engine.Ticked += Settle;
+            Engine.FrameStarted -= Settle;
+            Engine.FrameStarted += Settle;
         }
 
         private void Settle()
         {
             if (Time.frameCount <= movedFor)
                 return;
-            Engine.Ticked -= Settle;
+            Engine.FrameStarted -= Settle;
             delta.value = Vector2.zero;
             InputSystem.Changed(delta);
         }

@@ -92,6 +92,7 @@ public class MenuTests : Scene
         Pick(slots[2].gameObject); menu.SelectItemBoxOrSubmit();
         Assert.False(Shown("infoContainer") || slots.Any(slot => !slot.IsEmpty));
         for (var i = 0; i < 3; i++) ((Inventory)Field("equipmentInventory")).AddItem(Item(i), 1);
+        Pick(Part("food")); menu.ActivateNBoxView(); menu.PageDownInventory(); menu.CancelBoxView(null);
         Pick(Part("equipment")); menu.ActivateNBoxView();
         Assert.Equal(("I2", true, "Seite 1 von 1FalseFalse"), (slots[2].Item.ItemName, slots[3].IsEmpty, Pages("inventory")));
         for (var i = 3; i < 16; i++) ((Inventory)Field("equipmentInventory")).AddItem(Item(i), 1);

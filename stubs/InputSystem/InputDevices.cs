@@ -24,6 +24,10 @@ namespace UnityEngine.InputSystem
         public ButtonControl eKey { get; }
         public ButtonControl rKey { get; }
         public ButtonControl wKey { get; }
+        public ButtonControl sKey { get; }
+        public ButtonControl aKey { get; }
+        public ButtonControl dKey { get; }
+        public ButtonControl mKey { get; }
         public ButtonControl spaceKey { get; }
         public ButtonControl escapeKey { get; }
         public ButtonControl leftShiftKey { get; }
@@ -35,6 +39,10 @@ namespace UnityEngine.InputSystem
             eKey = Add<ButtonControl>("e");
             rKey = Add<ButtonControl>("r");
             wKey = Add<ButtonControl>("w");
+            sKey = Add<ButtonControl>("s");
+            aKey = Add<ButtonControl>("a");
+            dKey = Add<ButtonControl>("d");
+            mKey = Add<ButtonControl>("m");
             spaceKey = Add<ButtonControl>("space");
             escapeKey = Add<ButtonControl>("escape");
             leftShiftKey = Add<ButtonControl>("leftShift");
@@ -85,8 +93,14 @@ namespace UnityEngine.InputSystem
         public Vector2Control rightStick { get; }
         public ButtonControl buttonSouth { get; }
         public ButtonControl buttonEast { get; }
+        public ButtonControl buttonWest { get; }
+        public ButtonControl buttonNorth { get; }
+        public ButtonControl leftStickPress { get; }
         public ButtonControl leftShoulder { get; }
+        public ButtonControl leftTrigger { get; }
+        public ButtonControl rightTrigger { get; }
         public ButtonControl startButton { get; }
+        public ButtonControl selectButton { get; }
 
         public Gamepad()
         {
@@ -94,8 +108,14 @@ namespace UnityEngine.InputSystem
             rightStick = Add<Vector2Control>("rightStick");
             buttonSouth = Add<ButtonControl>("buttonSouth");
             buttonEast = Add<ButtonControl>("buttonEast");
+            buttonWest = Add<ButtonControl>("buttonWest");
+            buttonNorth = Add<ButtonControl>("buttonNorth");
+            leftStickPress = Add<ButtonControl>("leftStickPress");
             leftShoulder = Add<ButtonControl>("leftShoulder");
+            leftTrigger = Add<ButtonControl>("leftTrigger");
+            rightTrigger = Add<ButtonControl>("rightTrigger");
             startButton = Add<ButtonControl>("start");
+            selectButton = Add<ButtonControl>("select");
         }
     }
 }

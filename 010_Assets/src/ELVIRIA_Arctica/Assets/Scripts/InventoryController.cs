@@ -434,6 +434,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
     {
         //if there are more items, we have to be able to switch through pages, where 16 = 4x4 is the amount of inventory cells as the size of the page
         inventoryPageDown.SetActive(currentInventoryPage * 16 < currentInventory.storage.Count);
+        inventoryPageUp.SetActive(currentInventoryPage > 1);
 
         //if there are no items able to add, make the inventory empty
         if (currentInventory.storage.Count == 0)

@@ -86,7 +86,8 @@ public static class Program
             .SetSerialized("npcBody", Child(enemy, "Body", Vector3.zero)).SetSerialized("enemyHealth", health)
             .SetSerialized("maxDistance", 5f).SetSerialized("combatDistance", 1.5f).SetSerialized("patrolDistance", 1f)
             .SetSerialized("maxAngle", 60f).SetSerialized("attentionSpan", 3).SetSerialized("attackTime", 1)
-            .SetSerialized("turnSpeed", 2f).SetSerialized("speed", 1f).SetSerialized("walkRadius", 0.3f);
+            .SetSerialized("turnSpeed", 2f).SetSerialized("speed", 1f).SetSerialized("walkRadius", 0.3f)
+            .SetSerialized("deathAnim", new AnimationClip { length = 1.5f });
         enemy.SetActive(true);
 
         Run(0.2f, player, pickUp);

@@ -17,7 +17,8 @@ public class CombatTests : Scene
         var health = Set(enemy.GetComponent<EnemyHealthComponent>(), ("baseHealth", new IntReference(8)), ("bonusStartHealth", 2));
         return Obj<AI>(enemy, ("npcHead", head), ("npcBody", body), ("maxDistance", 10f), ("combatDistance", 2f),
             ("patrolDistance", 1f), ("maxAngle", 60f), ("attentionSpan", 2), ("attackTime", 1), ("turnSpeed", 5f), ("speed", speed),
-            ("walkRadius", walkRadius), ("damage", 3), ("enemyHealth", health), ("isCrouching", crouch));
+            ("walkRadius", walkRadius), ("damage", 3), ("enemyHealth", health), ("isCrouching", crouch),
+            ("deathAnim", Clip(1.5f)));
     }
 
     static PlayerHealthComponent Health(PlayerStateMachine state, IntVariable value = null) =>
@@ -108,7 +109,7 @@ public class CombatTests : Scene
     {
         var ai = Enemy();
         var anim = ai.GetComponent<Animator>();
-        anim.SetCurrentState(0, "Die", 1.5f);
+        anim.SetCurrentState(0, "Idle", 0.5f);
         var health = ai.GetComponent<EnemyHealthComponent>();
         health.Damage(damage);
         Assert.Equal(left, health.Health);

@@ -91,7 +91,7 @@ public class HudTests : Scene
         var volume = Obj<Volume>();
         Obj<HealthFeedback>(("maxPlayerHealth", Int(100)), ("volume", volume),
             ("offset", new AnimationCurve(new Keyframe(0, 0.1f)))).CurrentHealth = health;
-        Frames(1);
+        Run(1);
         Equal(weight, volume.weight, 4);
     }
 

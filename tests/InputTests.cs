@@ -88,13 +88,14 @@ public class InputTests : Scene
     {
         var keys = Bindings();
         keys[0] = Keys(0, InputAxisType.DPadLeft);
+        keys[9] = Keys(15);
         SystemInfo.operatingSystem = Mac;
         var provider = Provider(keys);
         Input.Press(JoystickButton7); Input.Press(JoystickButton17);
         Input.SetAxis("RS_Horizontal_Mac", 1);
         Assert.True(provider.Interact() && provider.Jump() && provider.CameraDirection().x == 1);
         provider.gameObject.SetActive(false);
-        for (var i = 0; i < 10; i++) Assert.Equal(JoystickButton0 + i, keys[i].controllerKey);
+        for (var i = 0; i < 10; i++) Assert.Equal(i == 9 ? JoystickButton15 : JoystickButton0 + i, keys[i].controllerKey);
         Assert.True(keys[0].controllerAxisUsed);
         Assert.Equal("Left_Trigger", new InputAxis().GetAxisName(InputAxisType.LeftTrigger));
     }
@@ -147,6 +148,7 @@ public class InputTests : Scene
         Menu();
         Tap(I);
         Click(button);
+        Event.Queue(new Event { type = EventType.MouseUp });
         Event.Queue(new Event { type = key < Mouse0 ? EventType.KeyDown : EventType.MouseDown, keyCode = key, button = key - Mouse0 });
         Input.SetAxis(axis, value);
         Tap(key);

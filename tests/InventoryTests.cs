@@ -37,12 +37,12 @@ public class InventoryTests : Scene
         inventory.AddItem(food, 2);
         inventory.AddItem(food, 3);
         inventory.SubItem(food, 4);
-        Assert.Equal((1, 3, 5f), (inventory.storage[food], calls, hunger.Value));
+        Assert.Equal((1, 3, 20f), (inventory.storage[food], calls, hunger.Value));
         inventory.SubItem(food, 1);
-        Assert.Equal((false, 10f), (inventory.storage.ContainsKey(food), hunger.Value));
+        Assert.Equal((false, 25f), (inventory.storage.ContainsKey(food), hunger.Value));
         inventory.AddItem(food, 1);
         Assert.Equal("Zu viele Items sollen gelöscht werden", Assert.Throws<Exception>(() => inventory.SubItem(food, 2)).Message);
-        Assert.Equal((1, 10f), (inventory.storage[food], hunger.Value));
+        Assert.Equal((1, 25f), (inventory.storage[food], hunger.Value));
     }
 
     [Theory]

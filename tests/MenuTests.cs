@@ -116,6 +116,8 @@ public class MenuTests : Scene
         Assert.Equal((Bold, "h18"), (Text(cells[0]).fontStyle, Label("diaryHeader")));
         menu.DiaryListPageUp();
         Assert.Equal(("l2", "Seite 1 von 2FalseTrue", cells[17]), (Text(cells[2]).text, Pages("diary"), Selected));
+        menu.DiaryListPageDown(); menu.LoadDiaryEntryListView();
+        Assert.Equal(("l2", "Seite 1 von 2FalseTrue"), (Text(cells[2]).text, Pages("diary")));
     }
 
     [Fact]

@@ -127,6 +127,11 @@ public class PlayerTests : Scene
         player.SendMessage("EnableCanDrawBow");
         Run(0.48f); False(state.isAttacking.Value);
         Run(0.06f); True(state.isAttacking.Value);
+        Camera.main.transform.eulerAngles = Vector3.zero;
+        Release(mouse.rightButton); Release(mouse.leftButton); Press(mouse.rightButton); Run(1);
+        var triggers = Anim.triggers.Count;
+        Tap(mouse.leftButton); Frames(1); Equal(40, wolf.Health);
+        Single(Anim.triggers.Skip(triggers), trigger => trigger == Animator.StringToHash("triggerShootArrow"));
     }
 
     [Fact]
@@ -202,7 +207,7 @@ public class PlayerTests : Scene
         Equal(3, freeLook.m_XAxis.m_InputAxisValue);
         InputSystem.Set(pad.rightStick, Vector2.zero); input.CameraActionWhenDead(true);
         InputSystem.Set(mouse.delta, Vector2.one); Frames(1);
-        Equal(0.06f, freeLook.m_XAxis.m_InputAxisValue, 3);
+        Equal(3.06f, freeLook.m_XAxis.m_InputAxisValue, 3);
         True(freeLook.m_Orbits[0].m_Radius > 1.8f && !freeLook.GetComponent<CinemachineCollider>().enabled);
         Run(10); Null(freeLook);
     }

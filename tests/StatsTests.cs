@@ -87,6 +87,11 @@ public class StatsTests : Scene
         zone.SendMessage("OnTriggerExit", body);
         Engine.Run(2);
         Assert.Equal(6f, value.Value, 3);
+        var second = Obj<Warmth>(("objectRegen", 5f));
+        foreach (var (source, message) in new[] { (zone, "Enter"), (second, "Enter"), (zone, "Exit"), (second, "Exit") })
+            source.SendMessage("OnTrigger" + message, body);
+        Engine.Run(2);
+        Assert.Equal(4f, value.Value, 3);
     }
 
     [Theory]

@@ -82,6 +82,14 @@ public class WorldTests : Scene
         Frames(1);
         Assert.Equal(1, unloads);
         Assert.Contains(Debug.logs, log => log.StartsWith("Error:") && log.Contains("Far"));
+        Send(coordinator, 1, "OnTriggerEnter"); Send(coordinator, 1, "OnTriggerEnter"); Send(coordinator, 1, "OnTriggerExit");
+        Frames(2);
+        Assert.Equal((false, 2, 2), (Loaded("Far"), loads, unloads));
+        Send(coordinator, 1, "OnTriggerEnter"); Frames(1);
+        Send(coordinator, 1, "OnTriggerExit"); Send(coordinator, 1, "OnTriggerEnter"); Send(coordinator, 0, "OnTriggerExit");
+        Frames(3);
+        Assert.Equal((true, false), (Loaded("Far"), Loaded("Near")));
+        Assert.Equal((new Vector3(100, 0, 0), Vector3.one * 10), (coordinator.LoadedBounds.center, coordinator.LoadedBounds.size));
     }
 
     [Fact]

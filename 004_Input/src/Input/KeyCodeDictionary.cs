@@ -101,7 +101,8 @@ public class KeyCodeDictionary
     {
         var keycode = buttonDictionary.FirstOrDefault(x => x.Value == keyCodeContainer.controllerKey).Key;
         
-        keyCodeContainer.controllerKey = keycode;
+        if (buttonDictionary.ContainsValue(keyCodeContainer.controllerKey))
+            keyCodeContainer.controllerKey = keycode;
         keyCodeContainer.keyCodeAlreadyChanged = false;
     }
 

@@ -10,7 +10,7 @@ public class PauseController : MonoBehaviour
 
     private void OnEnable()
     {
-        inputActions = new InputActionsAsset();
+        inputActions ??= new InputActionsAsset();
         inputActions.Gameplay.Pause.performed += Pause;
         inputActions.Gameplay.Pause.Enable();
     }

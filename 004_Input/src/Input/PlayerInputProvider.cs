@@ -56,10 +56,15 @@ public class PlayerInputProvider : MonoBehaviour, IInputProvider
             };
 
             keyCodeDictionary = new KeyCodeDictionary();
-            keyCodeDictionary.ConvertInputForMac(allKeys);
         }
 
         print(onWindowsOS ? "You are playing on Windows, you beast!" : "You are not playing on Windows! But why, you fool?");
+    }
+
+    private void OnEnable()
+    {
+        if (!onWindowsOS)
+            keyCodeDictionary.ConvertInputForMac(allKeys);
     }
 
     private void OnDisable()

@@ -117,12 +117,13 @@ public class PlayerController : MonoBehaviour, InputActionsAsset.IGameplayAction
     private bool hitAnimationLock;
     private bool canDrawBow = true;
     private bool canUseAttack = true;
+    private Coroutine drawRoutine;
     private Animator anim;
     #endregion
     #region Unity Methods
     private void OnEnable()
     {
-        inputActions = new InputActionsAsset();
+        inputActions ??= new InputActionsAsset();
         inputActions.Gameplay.SetCallbacks(this);
         inputActions.Gameplay.Enable();
     }
@@ -231,6 +232,7 @@ public class PlayerController : MonoBehaviour, InputActionsAsset.IGameplayAction
             canUseAttack = true;
             playerState.isAttacking.Value = false;
             playerState.isPullingBowString.Value = false;
+            if (drawRoutine != null) StopCoroutine(drawRoutine);
         }
     }
 
@@ -447,7 +449,7 @@ public class PlayerController : MonoBehaviour, InputActionsAsset.IGameplayAction
     private void BowAttack()
     {
         if (attackInUse || !attackStarted || !canUseAttack) return;
-        StartCoroutine(!canDrawBow ? DrawWithDelay() : DrawNormal());
+        drawRoutine = StartCoroutine(!canDrawBow ? DrawWithDelay() : DrawNormal());
     }
 
     private void DrawBowString()

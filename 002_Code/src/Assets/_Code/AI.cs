@@ -47,6 +47,9 @@ public class AI : MonoBehaviour
     [SerializeField, Tooltip("State of Crouching")]
     private BoolVariable isCrouching;
 
+    [SerializeField, Tooltip("Death animation")]
+    private AnimationClip deathAnim;
+
 
     private Transform moveSpot;
     
@@ -162,7 +165,8 @@ public class AI : MonoBehaviour
         anim.SetBool(IsAttacking, false);
         anim.SetBool(IsDead, true);
         agent.destination = npcBody.transform.position;
-        Destroy(gameObject, GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length + 0.1f);
+        Destroy(gameObject, deathAnim.length + 0.1f);
+        Destroy(moveSpot.gameObject, deathAnim.length + 0.1f);
     }
 
     private void UpdateIdle()

@@ -14,8 +14,10 @@ namespace Scenes {
         [SerializeField] private List<SceneWrapper> alwaysIncludedScenes;
         [SerializeField] private List<Chunk> chunks;
         private readonly List<Chunk> loadedChunks = new List<Chunk>();
+        // Chunks whose scene is loading or unloading, and whether the player is inside when that ends.
+        private readonly Dictionary<Chunk, bool> pendingChunks = new Dictionary<Chunk, bool>();
 
-        public Bounds LoadedBounds => loadedChunks.Aggregate(default(Bounds), (bounds, chunk) => {
+        public Bounds LoadedBounds => loadedChunks.Skip(1).Aggregate(loadedChunks.Count > 0 ? loadedChunks[0].Bounds : default, (bounds, chunk) => {
             bounds.Encapsulate(chunk.Bounds);
             return bounds;
         });
@@ -76,7 +78,7 @@ namespace Scenes {
             var color = Gizmos.color;
             foreach (var chunk in chunks) {
                 if (chunk == null)
-                    break;
+                    continue;
 
                 Gizmos.color = loadedChunks.Contains(chunk) ? Color.green : Color.magenta;
                 Gizmos.DrawWireCube(chunk.Bounds.center, chunk.Bounds.size);
@@ -90,18 +92,35 @@ namespace Scenes {
         }
 
         private void EnterChunk(Chunk chunk) {
-            if (!loadedChunks.Contains(chunk)) {
+            if (pendingChunks.ContainsKey(chunk)) {
+                pendingChunks[chunk] = true;
+            } else if (!loadedChunks.Contains(chunk)) {
+                pendingChunks[chunk] = true;
                 SceneManager.LoadSceneAsync(chunk.Scene, LoadSceneMode.Additive).completed +=
-                    _ => AddLoadedChunk(chunk);
+                    _ => Settle(chunk, AddLoadedChunk);
             }
         }
 
         private void ExitChunk(Chunk chunk) {
-            if (loadedChunks.Contains(chunk)) {
-                SceneManager.UnloadSceneAsync(chunk.Scene).completed += _ => RemoveLoadedChunk(chunk);
+            if (pendingChunks.ContainsKey(chunk)) {
+                pendingChunks[chunk] = false;
+            } else if (loadedChunks.Contains(chunk)) {
+                pendingChunks[chunk] = false;
+                SceneManager.UnloadSceneAsync(chunk.Scene).completed += _ => Settle(chunk, RemoveLoadedChunk);
             } else {
                 Debug.LogError($"Attempted to unload scene {chunk.Scene}, which was not loaded");
             }
+        }
+
+        // Records a finished load or unload, then follows the player if they crossed the border meanwhile.
+        private void Settle(Chunk chunk, Action<Chunk> record) {
+            var inside = pendingChunks[chunk];
+            pendingChunks.Remove(chunk);
+            record(chunk);
+            if (inside)
+                EnterChunk(chunk);
+            else if (loadedChunks.Contains(chunk))
+                ExitChunk(chunk);
         }
     }
 }

@@ -46,7 +46,7 @@ public class FadeOutIn : MonoBehaviour {
     }
     public void ifDestroyed() {
         Debug.Log("Destroyed");
-            colliderCount --;
+            if (colliderCount > 0) colliderCount --;
             UpdateState();
     }
 }

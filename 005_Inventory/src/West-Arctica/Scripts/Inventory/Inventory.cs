@@ -65,12 +65,12 @@ public class Inventory : ScriptableObject
             if (storage[item] - amount > 0)
             {
                 storage[item] -= amount;
-                item.use();
+                for (int i = 0; i < amount; i++) item.use();
             }
             else if (storage[item] - amount == 0)
             {
                 storage.Remove(item);
-                item.use();
+                for (int i = 0; i < amount; i++) item.use();
             }
             else
             {

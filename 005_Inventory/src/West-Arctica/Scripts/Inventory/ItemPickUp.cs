@@ -26,7 +26,7 @@ public class ItemPickUp : MonoBehaviour
 
     private void OnEnable()
     {
-        inputActions = new InputActionsAsset();
+        inputActions ??= new InputActionsAsset();
         inputActions.Gameplay.Interact.performed += PickUpItem;
         inputActions.Gameplay.Interact.Enable();
     }

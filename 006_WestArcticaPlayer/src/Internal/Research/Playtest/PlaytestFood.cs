@@ -15,7 +15,7 @@ public class PlaytestFood : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        if (inputProvider.Interact())
+        if (other.CompareTag("Player") && inputProvider.Interact())
         {
             player.GetComponent<PlayerHunger>().CurrentValue += nutritionalValue;
             Destroy(gameObject);

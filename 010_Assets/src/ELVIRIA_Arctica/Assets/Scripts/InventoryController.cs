@@ -698,6 +698,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
             return;
         }
         currentDiaryListPage = 1;
+        diaryPageUp.SetActive(false);
 
         if (debugMode)
         {
@@ -708,7 +709,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
         {
             diaryPageDown.SetActive(true);
             diaryPageCount.SetActive(true);
-            diaryPageCount.GetComponent<TextMeshProUGUI>().SetText("Seite 1 von " + (diaryList.Count / 18 + 1));
+            diaryPageCount.GetComponent<TextMeshProUGUI>().SetText("Seite 1 von " + ((diaryList.Count + 17) / 18));
         }
 
         for (int i = 0; i < 18; i++)
@@ -730,7 +731,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
         diaryPageUp.SetActive(true);
         currentDiaryListPage++;
 
-        diaryPageCount.GetComponent<TextMeshProUGUI>().SetText( "Seite " + currentDiaryListPage + " von " + (diaryList.Count / 18 + 1));
+        diaryPageCount.GetComponent<TextMeshProUGUI>().SetText( "Seite " + currentDiaryListPage + " von " + ((diaryList.Count + 17) / 18));
 
         if ((currentDiaryListPage * 18) <= diaryList.Count)
         {
@@ -786,7 +787,7 @@ public class InventoryController : MonoBehaviour, ICancelHandler, ISubmitHandler
         diaryPageDown.SetActive(true);
         currentDiaryListPage--;
         diaryPageCount.GetComponent<TextMeshProUGUI>()
-            .SetText( "Seite " + currentDiaryListPage + " von " + (diaryList.Count / 18 + 1));
+            .SetText( "Seite " + currentDiaryListPage + " von " + ((diaryList.Count + 17) / 18));
 
         for (int i = 0; i < 18; i++)
         {

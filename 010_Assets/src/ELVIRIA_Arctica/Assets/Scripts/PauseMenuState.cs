@@ -46,7 +46,7 @@ public class PauseMenuState
         set { directionStates = value; }
     }
 
-    public string ToString()
+    public override string ToString()
     {
         return target.name;
     }

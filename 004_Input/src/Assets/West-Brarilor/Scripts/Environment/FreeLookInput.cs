@@ -19,7 +19,7 @@ public class FreeLookInput : MonoBehaviour
   private void OnEnable()
   {
     // Set input actions.
-    inputActions = new InputActionsAsset();
+    inputActions ??= new InputActionsAsset();
 
     // Add events for active input devices.
     if (InputSystem.GetDevice<Gamepad>() != null)
@@ -57,9 +57,12 @@ public class FreeLookInput : MonoBehaviour
       return;
     }
 
-    // Apply camera direction.
-    cam.LiveChild.VirtualCameraGameObject.GetComponent<CinemachineFreeLook>().m_XAxis.m_InputAxisValue = camDirection.x;
-    cam.LiveChild.VirtualCameraGameObject.GetComponent<CinemachineFreeLook>().m_YAxis.m_InputAxisValue = camDirection.y;
+    // Apply camera direction while alive.
+    if (playerIsDead == false)
+    {
+      cam.LiveChild.VirtualCameraGameObject.GetComponent<CinemachineFreeLook>().m_XAxis.m_InputAxisValue = camDirection.x;
+      cam.LiveChild.VirtualCameraGameObject.GetComponent<CinemachineFreeLook>().m_YAxis.m_InputAxisValue = camDirection.y;
+    }
 
     // Check for dead state.
     if (playerIsDead == false)

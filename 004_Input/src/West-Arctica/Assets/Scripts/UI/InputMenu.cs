@@ -97,7 +97,6 @@ public class InputMenu : MonoBehaviour
 
     void Awake()
     {
-        AddButtonListeners();
         onMacOS = SystemInfo.operatingSystem.Contains("Mac");
         if (onMacOS)
         {
@@ -180,6 +179,11 @@ public class InputMenu : MonoBehaviour
         RebindKeyboard();
     }
 
+    void OnEnable()
+    {
+        AddButtonListeners();
+    }
+
     void OnDisable() 
     {
         RemoveAllButtonListeners();
@@ -214,7 +218,7 @@ public class InputMenu : MonoBehaviour
                 }
 
                 // Check for mouse buttons and add as keyboard inputs
-                if (keyEvent.isMouse)
+                if (keyEvent.isMouse && keyEvent.type == EventType.MouseDown)
                 {
                     newKey = KeyCode.None;
 
@@ -671,6 +675,14 @@ public class InputMenu : MonoBehaviour
         keyboardSneakButton.GetComponent<Button>().onClick.RemoveAllListeners();
         keyboardPauseGameButton.GetComponent<Button>().onClick.RemoveAllListeners();
         keyboardOpenMapButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerInteractButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerJumpButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerAttackButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerDodgeButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerSprintButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerSneakButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerPauseGameButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        controllerOpenMapButton.GetComponent<Button>().onClick.RemoveAllListeners();
         quitButton.GetComponent<Button>().onClick.RemoveAllListeners();
     }
 

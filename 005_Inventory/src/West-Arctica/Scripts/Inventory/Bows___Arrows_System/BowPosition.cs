@@ -47,7 +47,7 @@ public class BowPosition : MonoBehaviour
 
     public void ChangeBowTransform(bool val)
     {
-
+        StopAllCoroutines();
         StartCoroutine(val ? BowTransformRoutine(bowTransform, playerLeftHand, offsetArmed,rotationArmed, armedAnim, armedTimeAdjust) : BowTransformRoutine(bowTransform, playerSpine, offsetEquipped, rotationEquipped, equippedAnim, equippedTimeAdjust));
     }
 

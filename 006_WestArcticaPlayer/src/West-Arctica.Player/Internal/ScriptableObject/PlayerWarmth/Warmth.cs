@@ -10,7 +10,8 @@ public class Warmth : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         var component = other.GetComponent<PlayerWarmth>();
-        if (component != null)
+        // A source entered inside another leaves the rate that the first one saved.
+        if (component != null && component.RateOfChange != 0)
         {
             tempRateOfChange = component.RateOfChange;
             component.RateOfChange = 0;
@@ -26,9 +27,10 @@ public class Warmth : MonoBehaviour
     private void OnTriggerExit(Collider other)
     {
         var component = other.GetComponent<PlayerWarmth>();
-        if (component != null)
+        if (component != null && tempRateOfChange != 0)
         {
             component.RateOfChange = tempRateOfChange;
+            tempRateOfChange = 0;
         }
     }
 }

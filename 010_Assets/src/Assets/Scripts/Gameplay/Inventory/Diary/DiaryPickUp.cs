@@ -16,7 +16,7 @@ public class DiaryPickUp : MonoBehaviour
 
     private void OnEnable()
     {
-        inputActions = new InputActionsAsset();
+        inputActions ??= new InputActionsAsset();
         inputActions.Gameplay.Interact.performed += OpenDiary;
         inputActions.Gameplay.Interact.Enable();
     }

@@ -218,7 +218,7 @@ public class InputMenu : MonoBehaviour
                 }
 
                 // Check for mouse buttons and add as keyboard inputs
-                if (keyEvent.isMouse && keyEvent.type == EventType.MouseDown)
+                if (keyEvent.type == EventType.MouseDown)
                 {
                     newKey = KeyCode.None;
 

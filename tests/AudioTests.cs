@@ -43,13 +43,14 @@ public class AudioTests : Scene
     {
         var sources = Obj<AudioSource>(Make("SoundManager", typeof(AudioSource), typeof(AudioSource))).GetComponents<AudioSource>();
         (sources[1].volume, sources[2].volume) = (0.6f, 0);
-        var player = Obj<FadeOutIn>(Make("Player"));
+        var player = Obj<FadeOutIn>(Make("Player", typeof(SphereCollider)));
         var walross = Make("Walross", typeof(WalrossOnDestroy), typeof(CapsuleCollider));
         walross.tag = "Opponent";
         Frames(1, 0.1f);
         walross.SetActive(true);
         player.SendMessage("OnTriggerEnter", walross.GetComponent<Collider>());
         Frames(1, 0.1f);
+        walross.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
         Assert.Equal("0.56 0.07", $"{sources[1].volume:0.00} {sources[2].volume:0.00}");
         Engine.Run(3f, 0.1f);
         Assert.Equal((0f, true), (sources[1].volume, sources[2].volume >= 0.2f));

@@ -46,7 +46,7 @@ public class FadeOutIn : MonoBehaviour {
     }
     public void ifDestroyed() {
         Debug.Log("Destroyed");
-            if (colliderCount > 0) colliderCount --;
+            colliderCount --;
             UpdateState();
     }
 }

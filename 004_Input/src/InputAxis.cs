@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class InputAxis
 {
-    //Name cÃ¡c axis cá»§a Editor
+    //Name các axis của Editor
     static string none = null;
     private static string leftTriggerString = "Left_Trigger";
     private static string rightTriggerString = "Right_Trigger";
@@ -29,7 +29,7 @@ public class InputAxis
     }
 
     /// <summary>
-    /// Hi·ªán axis return true (v·∫´n ch·ªâ ho·∫°t ƒë·ªông khi ƒëang nh·∫•n gi·ªØ Axis thay v√¨ theo tr·∫°ng th√°i Press/Release)
+    /// Hiện axis return true (vẫn chỉ hoạt động khi đang nhấn giữ Axis thay vì theo trạng thái Press/Release)
     /// </summary>
     public bool GetAxis(InputAxisType axisType)
     {
@@ -56,7 +56,7 @@ public class InputAxis
     }
 
     /// <summary>
-    /// Hi·ªán axis return true (ch·ªâ ho·∫°t ƒë·ªông khi ƒëang nh·∫•n gi·ªØ Axis thay v√¨ theo tr·∫°ng th√°i Press/Release)
+    /// Hiện axis return true (chỉ hoạt động khi đang nhấn giữ Axis thay vì theo trạng thái Press/Release)
     /// </summary>
     public bool GetAxisDown(InputAxisType axisType)
     {
@@ -83,7 +83,7 @@ public class InputAxis
     }
 
     /// <summary>
-    /// Hi·ªán axis return true (ch·ªâ ho·∫°t ƒë·ªông khi ph·∫£i th·∫£ Axis thay v√¨ theo tr·∫°ng th√°i Press/Release)
+    /// Hiện axis return true (chỉ hoạt động khi phải thả Axis thay vì theo trạng thái Press/Release)
     /// </summary>
     public bool GetAxisUp(InputAxisType axisType)
     {
@@ -110,7 +110,7 @@ public class InputAxis
     }
 
     /// <summary>
-    /// Hi·ªán axis ƒëang ho·∫°t ƒë·ªông, return Axis name tr√°nh vi·ªác ph·∫£i g√µ Name ra ngo√†i
+    /// Hiện axis đang hoạt động, return Axis name tránh việc phải gõ Name ra ngoài
     /// </summary>
     public string GetAxisName(InputAxisType axisType)
     {
@@ -137,7 +137,7 @@ public class InputAxis
     }
 
     /// <summary>
-    /// Set axis name (trong tr∆∞·ªùng h·ª£p c√°c b·∫°n t·ª± ƒë·ªô·ªông h√≥a vi·ªác set/setup Input th√¨ c√≥ th·ªÉ s·ª≠ d·ª•ng c√°i n√†y)
+    /// Set axis name (trong trường hợp các bạn tự độộng hóa việc set/setup Input thì có thể sử dụng cái này)
     /// </summary>
     public void SetAxisName(InputAxisType axisType, string axisName)
     {

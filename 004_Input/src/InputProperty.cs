@@ -28,7 +28,7 @@ public class InputProperty
     }
 
     /// <summary>
-    /// Hi·ªán axis return true (ch·ªâ ho·∫°t ƒë·ªông khi ƒëang nh·∫•n gi·ªØ Axis thay v√¨ theo tr·∫°ng th√°i Press/Release)
+    /// Hiện axis return true (chỉ hoạt động khi đang nhấn giữ Axis thay vì theo trạng thái Press/Release)
     /// </summary>
     public bool GetInputDown()
     {
@@ -44,7 +44,7 @@ public class InputProperty
     }
 
     /// <summary>
-    /// Hi·ªán axis return true (ch·ªâ ho·∫°t ƒë·ªông khi ph·∫£i th·∫£ Axis thay v√¨ theo tr·∫°ng th√°i Press/Release)
+    /// Hiện axis return true (chỉ hoạt động khi phải thả Axis thay vì theo trạng thái Press/Release)
     /// </summary>
     public bool GetInputUp()
     {

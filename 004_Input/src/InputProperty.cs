@@ -16,9 +16,9 @@ public class InputProperty
         {
             if (name.Equals("DPad_Left") || name.Equals("DPad_Down"))
             {
-                return Input.GetAxisRaw(name) < -0.19f ? true : false;
+                return Input.GetAxisRaw(name) < -0.19f;
             }
-            return Input.GetAxisRaw(name) > 0.19f ? true : false;
+            return Input.GetAxisRaw(name) > 0.19f;
         }
     }
 

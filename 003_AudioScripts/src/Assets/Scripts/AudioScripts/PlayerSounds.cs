@@ -17,58 +17,48 @@ public class PlayerSounds : MonoBehaviour
 
     private void Jog()
     {
-        AudioClip walkSound = GetRandomClip();
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(GetRandomClip());
     }
     private void Jog2()
     {
-        AudioClip walkSound = GetRandomClip2();
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(GetRandomClip2());
     }
     private void Roll()
     {
-        AudioClip walkSound = singleClips[0];
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(singleClips[0]);
     }
     private void Jump()
     {
-        AudioClip walkSound = singleClips[1];
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(singleClips[1]);
     }
     private void Hit()
     {
         audioSource.volume = 1;
         if(change) {
-            AudioClip walkSound = dmgClips[0];
-            audioSource.PlayOneShot(walkSound);
+            audioSource.PlayOneShot(dmgClips[0]);
             change = false;
         }
         else {
-            AudioClip walkSound = dmgClips[1];
-            audioSource.PlayOneShot(walkSound);
+            audioSource.PlayOneShot(dmgClips[1]);
             change = true;
         }
         audioSource.volume = 0.6f;
     }
     private void PickUp()
     {
-        AudioClip walkSound = singleClips[1];
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(singleClips[1]);
     }
     private void Sprint()
     {
-        AudioClip walkSound = GetRandomClip();
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(GetRandomClip());
     }
     private void Walk()
     {
-        AudioClip walkSound = GetRandomClip();
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(GetRandomClip());
     }
     private void Creep()
     {
-        AudioClip walkSound = GetRandomClip();
-        audioSource.PlayOneShot(walkSound);
+        audioSource.PlayOneShot(GetRandomClip());
     }
     private AudioClip GetRandomClip()
     {

@@ -24,7 +24,7 @@ public class HealthFeedback : MonoBehaviour
 
     private void LateUpdate()
     {
-        weight = Mathf.Lerp(weight, 1 - ((float)CurrentHealth / (float)maxPlayerHealth.Value), 10.0f * Time.deltaTime);
+        weight = Mathf.Lerp(weight, 1 - ((float)CurrentHealth / maxPlayerHealth.Value), 10.0f * Time.deltaTime);
 
         float off = offset.Evaluate(Time.time);
 

@@ -54,11 +54,11 @@ public class KeyCodeDictionary
         public KeyCode keyCodeBefore;
         public bool axisUsedBefore;
 
-        public KeyCodeChangedInfo(string d, KeyCode k, bool a)
+        public KeyCodeChangedInfo(string dPadName, KeyCode keyCodeBefore, bool axisUsedBefore)
         {
-            dPadName = d;
-            keyCodeBefore = k;
-            axisUsedBefore = a;
+            this.dPadName = dPadName;
+            this.keyCodeBefore = keyCodeBefore;
+            this.axisUsedBefore = axisUsedBefore;
         }
     }
 
@@ -108,11 +108,11 @@ public class KeyCodeDictionary
 
     private void ChangeAxis(KeyCodeContainer keyCodeContainer)
     {
-        if (axisDictionary.TryGetValue(inputAxis.GetAxisName(InputAxisType.LeftTrigger), out var value))
-            inputAxis.SetAxisName(InputAxisType.LeftTrigger, value);
+        if (axisDictionary.TryGetValue(inputAxis.GetAxisName(InputAxisType.LeftTrigger), out var leftTriggerMacName))
+            inputAxis.SetAxisName(InputAxisType.LeftTrigger, leftTriggerMacName);
 		
-        if (axisDictionary.TryGetValue(inputAxis.GetAxisName(InputAxisType.RightTrigger), out var value1))
-            inputAxis.SetAxisName(InputAxisType.RightTrigger, value1);
+        if (axisDictionary.TryGetValue(inputAxis.GetAxisName(InputAxisType.RightTrigger), out var rightTriggerMacName))
+            inputAxis.SetAxisName(InputAxisType.RightTrigger, rightTriggerMacName);
 
 
         switch (keyCodeContainer.controllerAxis)
@@ -151,12 +151,12 @@ public class KeyCodeDictionary
     private void ChangeAxisBack(KeyCodeContainer keyCodeContainer)
     {
         var leftTriggerAxisName = inputAxis.GetAxisName(InputAxisType.LeftTrigger);
-        var value = axisDictionary.FirstOrDefault(x => x.Value == leftTriggerAxisName).Key ?? leftTriggerAxisName;
-        inputAxis.SetAxisName(InputAxisType.LeftTrigger, value);
+        var leftTriggerWindowsName = axisDictionary.FirstOrDefault(x => x.Value == leftTriggerAxisName).Key ?? leftTriggerAxisName;
+        inputAxis.SetAxisName(InputAxisType.LeftTrigger, leftTriggerWindowsName);
 		
         var rightTriggerAxisName = inputAxis.GetAxisName(InputAxisType.RightTrigger);
-        var value1 = axisDictionary.FirstOrDefault(x => x.Value == rightTriggerAxisName).Key ?? rightTriggerAxisName;
-        inputAxis.SetAxisName(InputAxisType.RightTrigger, value1);
+        var rightTriggerWindowsName = axisDictionary.FirstOrDefault(x => x.Value == rightTriggerAxisName).Key ?? rightTriggerAxisName;
+        inputAxis.SetAxisName(InputAxisType.RightTrigger, rightTriggerWindowsName);
         
         switch (keyCodeContainer.controllerAxis)
         {

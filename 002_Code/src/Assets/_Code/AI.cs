@@ -270,9 +270,9 @@ public class AI : MonoBehaviour
     {
         
 
-        var transform1 = npcBody.transform;
-        var enemyForward = transform1.forward;
-        var enemyPos = transform1.position;
+        var bodyTransform = npcBody.transform;
+        var enemyForward = bodyTransform.forward;
+        var enemyPos = bodyTransform.position;
         if (pc == null)
         {
             return false;

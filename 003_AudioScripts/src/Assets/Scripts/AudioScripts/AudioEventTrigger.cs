@@ -9,19 +9,19 @@ public class AudioEventTrigger : MonoBehaviour {
         uiSoundManager = GameObject.Find("SoundUIManager");
         EventTrigger trigger = GetComponent<EventTrigger>();
 
-        EventTrigger.Entry entry = new EventTrigger.Entry();
-        entry.eventID = EventTriggerType.Select;
-        entry.callback.AddListener((eventData) => { uiSoundManager.GetComponent<Scr_MenuSounds>().PlaySelectSound(); });
-        trigger.triggers.Add(entry);
+        EventTrigger.Entry selectEntry = new EventTrigger.Entry();
+        selectEntry.eventID = EventTriggerType.Select;
+        selectEntry.callback.AddListener((eventData) => { uiSoundManager.GetComponent<Scr_MenuSounds>().PlaySelectSound(); });
+        trigger.triggers.Add(selectEntry);
         
-        EventTrigger.Entry entry1 = new EventTrigger.Entry();
-        entry1.eventID = EventTriggerType.Cancel;
-        entry1.callback.AddListener((eventData) => { uiSoundManager.GetComponent<Scr_MenuSounds>().PlayCancelSound(); });
-        trigger.triggers.Add(entry1);
+        EventTrigger.Entry cancelEntry = new EventTrigger.Entry();
+        cancelEntry.eventID = EventTriggerType.Cancel;
+        cancelEntry.callback.AddListener((eventData) => { uiSoundManager.GetComponent<Scr_MenuSounds>().PlayCancelSound(); });
+        trigger.triggers.Add(cancelEntry);
         
-        EventTrigger.Entry entry2 = new EventTrigger.Entry();
-        entry2.eventID = EventTriggerType.Submit;
-        entry2.callback.AddListener((eventData) => { uiSoundManager.GetComponent<Scr_MenuSounds>().PlayClickSound(); });
-        trigger.triggers.Add(entry2);
+        EventTrigger.Entry submitEntry = new EventTrigger.Entry();
+        submitEntry.eventID = EventTriggerType.Submit;
+        submitEntry.callback.AddListener((eventData) => { uiSoundManager.GetComponent<Scr_MenuSounds>().PlayClickSound(); });
+        trigger.triggers.Add(submitEntry);
     }
 }

@@ -6,9 +6,9 @@ public class SoundControl : MonoBehaviour
 {
     public AudioClip[] clips; /// 0 sprint ---- 1 attack onBowstring ---- 2 drawedWeapon
     private AudioSource audioSource;
-    private AudioSource audioSource2;
-    private AudioSource audioSource3;
-    private AudioSource audioSource4;
+    private AudioSource attackAudioSource;
+    private AudioSource finAudioSource;
+    private AudioSource freezingAudioSource;
 
     private AudioMixer masterMixer;
     public AudioMixerSnapshot unpaused;
@@ -24,9 +24,9 @@ public class SoundControl : MonoBehaviour
     private void Awake()
     {
         audioSource = GetComponents<AudioSource>()[0];
-        audioSource2 = GetComponents<AudioSource>()[1];
-        audioSource3 = GetComponents<AudioSource>()[2];
-        audioSource4 = GetComponents<AudioSource>()[3];
+        attackAudioSource = GetComponents<AudioSource>()[1];
+        finAudioSource = GetComponents<AudioSource>()[2];
+        freezingAudioSource = GetComponents<AudioSource>()[3];
 
         unpaused.TransitionTo (1f);
     }
@@ -46,7 +46,7 @@ public class SoundControl : MonoBehaviour
     {
         boolAttack = value;
         if(!value) {
-            audioSource2.PlayOneShot(clips[1]);
+            attackAudioSource.PlayOneShot(clips[1]);
         }
     }
 
@@ -91,12 +91,12 @@ public class SoundControl : MonoBehaviour
         if(value < 0.2 && !changed) {
             changed = true;
             freezing.TransitionTo(1f);
-            StartCoroutine(AudioController.FadeIn (audioSource4, 3f, .3f));
+            StartCoroutine(AudioController.FadeIn (freezingAudioSource, 3f, .3f));
         }
         if(value > 0.2 && changed) {
             changed = false;
             unpaused.TransitionTo(1f);
-            StartCoroutine(AudioController.FadeOut (audioSource4, 3f));
+            StartCoroutine(AudioController.FadeOut (freezingAudioSource, 3f));
         }
     }
 
@@ -104,6 +104,6 @@ public class SoundControl : MonoBehaviour
     {
         yield return new WaitForSeconds(1.5f);
         fin.TransitionTo(1f);
-        audioSource3.PlayOneShot(clips[4]);
+        finAudioSource.PlayOneShot(clips[4]);
     }
 }

@@ -73,12 +73,12 @@ namespace UI
             float currentNotificationLifetime = Time.time - entry.startTime;
             float heightHeirarchy = entries.GetRange(0, entryIndex).Sum(x => x.manager.Rect.rect.height);
 
-            Rect rect1 = rect.rect;
-            float height = rect1.height / 2f;
+            Rect area = rect.rect;
+            float height = area.height / 2f;
 
             return new Vector2
             {
-                x = rect1.width * positionOverLifetime.Evaluate(currentNotificationLifetime / notificationLifetime),
+                x = area.width * positionOverLifetime.Evaluate(currentNotificationLifetime / notificationLifetime),
                 y = height - heightHeirarchy - (0.5f) * entry.manager.Rect.rect.height
             };
         }

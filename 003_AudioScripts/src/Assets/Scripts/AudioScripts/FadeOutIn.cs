@@ -30,15 +30,15 @@ public class FadeOutIn : MonoBehaviour {
             StartCoroutine(AudioController.FadeOut (ambienteSource[1], 3f));
          } 
     }
-    private void OnTriggerEnter(Collider playerCollider) {
-        if (playerCollider.tag == "Opponent")
+    private void OnTriggerEnter(Collider other) {
+        if (other.tag == "Opponent")
         {
         colliderCount ++;
         UpdateState();
         }
     }
-    private void OnTriggerExit(Collider playerCollider) {
-        if (playerCollider.tag == "Opponent")
+    private void OnTriggerExit(Collider other) {
+        if (other.tag == "Opponent")
         {
             colliderCount--;
             UpdateState();

@@ -84,15 +84,15 @@ public class Inventory : ScriptableObject
 
     public void ConsumeFoodItem(Item item, int amount)
     {
-        Food fi = item as Food;
-        if (fi == null)
+        Food food = item as Food;
+        if (food == null)
         {
             return;
         }
 
         for (int i = 0; i < amount; i++)
         {
-            onFoodConsumed.Raise(fi);
+            onFoodConsumed.Raise(food);
         }
 
     }

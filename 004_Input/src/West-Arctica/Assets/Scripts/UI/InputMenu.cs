@@ -511,9 +511,9 @@ public class InputMenu : MonoBehaviour
             openMapKeys.controllerAxis.ToString() : openMapKeys.controllerKey.ToString(); ;
     }
 
-    private void ButtonWaitingText(GameObject b)
+    private void ButtonWaitingText(GameObject button)
     {
-        b.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Bitte gewünschte Taste drücken ...";
+        button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Bitte gewünschte Taste drücken ...";
     }
 
     private void AddButtonListeners()

@@ -12,7 +12,7 @@ namespace UI
         [SerializeField]
         private Image image;
 
-        private float tempx = 1.0f;
+        private float targetHealth01 = 1.0f;
 
         private void OnEnable()
         {
@@ -26,14 +26,14 @@ namespace UI
         private void Update()
         {
             Color c = image.color;
-            c.a = 1- Mathf.Lerp(1 - c.a, tempx, Time.deltaTime);
+            c.a = 1- Mathf.Lerp(1 - c.a, targetHealth01, Time.deltaTime);
             image.color = c;
         }
 
-        public void OnEventRaised(float x)
+        public void OnEventRaised(float health01)
         {
-            tempx = x;
-            Debug.Log(x);
+            targetHealth01 = health01;
+            Debug.Log(health01);
         }
     }
 }

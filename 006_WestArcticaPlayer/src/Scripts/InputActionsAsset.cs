@@ -75,20 +75,20 @@ public class InputActionsAsset
                 Wire(instance, true);
         }
 
-        private void Wire(IGameplayActions c, bool add)
+        private void Wire(IGameplayActions actions, bool add)
         {
-            Wire(Move, c.OnMove, add);
-            Wire(Look, c.OnLook, add);
-            Wire(Jump, c.OnJump, add);
-            Wire(Dodge, c.OnDodge, add);
-            Wire(Interact, c.OnInteract, add);
-            Wire(Sneak, c.OnSneak, add);
-            Wire(ArmWeapon, c.OnArmWeapon, add);
-            Wire(Attack, c.OnAttack, add);
-            Wire(Sprint, c.OnSprint, add);
-            Wire(Aim, c.OnAim, add);
-            Wire(Pause, c.OnPause, add);
-            Wire(Map, c.OnMap, add);
+            Wire(Move, actions.OnMove, add);
+            Wire(Look, actions.OnLook, add);
+            Wire(Jump, actions.OnJump, add);
+            Wire(Dodge, actions.OnDodge, add);
+            Wire(Interact, actions.OnInteract, add);
+            Wire(Sneak, actions.OnSneak, add);
+            Wire(ArmWeapon, actions.OnArmWeapon, add);
+            Wire(Attack, actions.OnAttack, add);
+            Wire(Sprint, actions.OnSprint, add);
+            Wire(Aim, actions.OnAim, add);
+            Wire(Pause, actions.OnPause, add);
+            Wire(Map, actions.OnMap, add);
         }
 
         private static void Wire(InputAction action, Action<InputAction.CallbackContext> handler, bool add)
